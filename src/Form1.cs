@@ -1,0 +1,482 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Net.Sockets;
+using System.Net;
+
+namespace SamePort
+{
+    /// <summary>
+    /// Wraps one UDP socket bound to the local IP and port typed into Form2, runs a background
+    /// receive loop, and hands each datagram to whichever command object registered last.
+    /// </summary>
+    public class SocketTest
+    {
+        public IPEndPoint _local;
+        private Socket _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+        private IPAddress localIp = IPAddress.Parse(Form1.frm2.txtLocateIP1.Text);
+        private Thread _receiveThread = null;
+
+        delegate void ShowMessageDelegate(RichTextBox txtbox, string message);
+        delegate void ShowMessageRefreshDelegate(ListBox txtbox, string[] message,int num);
+        public static string deviceName = "";
+        public static string deviceSerial = "";
+
+        public SocketTest()
+        {
+            // ReuseAddress is set before Bind so the same local port can be bound again, which
+            // Test relies on when it rebinds.
+            _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _local = new IPEndPoint(IPAddress.Parse(Form1.frm2.txtLocateIP1.Text), int.Parse(Form1.frm2.tbxlocalPort.Text));  //主机ip
+            _socket.Bind(_local);
+        }
+        /// <summary>
+        /// Replaces the socket with a fresh one on the same local endpoint, for reconnecting; the
+        /// old socket is not closed here.
+        /// </summary>
+        public void Test()  //在SocketTest(){}外
+        {
+            //重新定义套接字用于重连接
+            _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+            _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _local = new IPEndPoint(IPAddress.Parse(Form1.frm2.txtLocateIP1.Text), int.Parse(Form1.frm2.tbxlocalPort.Text));  //主机ip
+            _socket.Bind(_local);
+        }
+
+        //接收回传端口
+        public delegate void receiveEndpointHandler(string str1,string str2);   //声明receiveEndpoint事件，参数是string类型       receiveEndpointEvent
+        public static event receiveEndpointHandler receiveEndpointEvent;
+
+        //显示发送二进制数据
+        public event showSendDataHandler showSendDataEvent;
+
+        //接收消息数据
+        //声明receiveDisposeData事件，参数是二进制类型
+        public delegate void receiveDisposeDataHandler(byte[] arr);
+        /// <summary>
+        /// Static, so every SocketTest instance shares one receive handler.
+        /// </summary>
+        private static event receiveDisposeDataHandler receiveDisposeDataEvent;
+        //各命令类，可增加多个，在各命令类的diepose函数处理接收的字节数据
+        //为了适应命令类的多配置，只能external登录事件处理函数
+        public void Register(receiveDisposeDataHandler method)
+        {
+            // Assignment, not +=: registering replaces any earlier handler, so only the command
+            // that sent last sees replies.
+            receiveDisposeDataEvent = method;
+        }
+        public void UnRegister(receiveDisposeDataHandler method)
+        {
+            receiveDisposeDataEvent -= method;
+        }
+        //外部才能注册的函数
+        public void Register_receiveEndpointEvent(receiveEndpointHandler method)
+        {
+            // Also plain assignment, so only the last registered endpoint handler is kept.
+            receiveEndpointEvent = method;
+        }
+
+        /// <summary>
+        /// Holds at most 10 sender addresses; validNum counts the filled slots.
+        /// </summary>
+        string[] existIPnames = new string[10];
+        int validNum;
+        //比较str是否在IPAddress中
+        public bool CompareAddStr(string[] existIPnamesp, string str)
+        {
+            // Scans only the first validNum slots, so empty slots are never compared.
+            for (int a = 0; a < validNum; a++)
+            {
+                if (existIPnamesp[a].CompareTo(str) == 0)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        //不存在就添加到IPAddress
+        public bool AddtoStrArr(string[] existIPnamesp, string str)
+        {
+            // Returns false and adds nothing once 10 entries are stored.
+            if (validNum < 10)
+            {
+                // Always writes into the field existIPnames, whatever array is passed in.
+                existIPnames[validNum] = str;
+                validNum++;
+                return true;
+            }
+            else
+                return false;
+        }
+
+        public void StartReceive()
+        {
+            // The loop never exits on its own, so the thread runs until Close aborts it.
+            _receiveThread = new Thread(Receive);
+            _receiveThread.Start();
+        }
+
+        //发送到指定的地址
+        public void SendData(byte[] data, IPAddress remoteIP, int remotePort)
+        {
+            _socket.SendTo(data, new IPEndPoint(remoteIP, remotePort));
+        }
+
+        public void SendData(byte[] data, IPEndPoint IPEndPointp)
+        {
+            _socket.SendTo(data, IPEndPointp);
+            if (showSendDataEvent != null)
+            {
+                showSendDataEvent.Invoke(data);
+            }
+        }
+
+        /// <summary>
+        /// Stops the receive thread only; the socket stays open.
+        /// </summary>
+        public void Close()
+        {
+            if (_receiveThread != null)
+                _receiveThread.Abort();
+        }
+
+
+        /// <summary>
+        /// Blocking receive loop on its own thread; every handler it invokes runs off the UI
+        /// thread.
+        /// </summary>
+        private void Receive()
+        {
+            while (true)
+            {
+                //接受数据
+                byte[] data = new byte[1024];
+                EndPoint tempp = new IPEndPoint(IPAddress.Any, 0);
+                int len1 = _socket.ReceiveFrom(data, ref tempp);
+                IPEndPoint remotep = tempp as IPEndPoint;
+                // Decodes the whole 1024-byte buffer, so bytes past len1 are still part of this
+                // string, left over from no earlier packet since the buffer is new each time.
+                string recvStr = Encoding.ASCII.GetString(data);
+                //将接收的数据复制到另一个字节数组
+                byte[] msg = new byte[len1];
+                Array.Copy(data, msg, len1);
+                // Byte values as decimal text, e.g. {0x23, 0x01} gives "35 1".
+                string whatReceive = string.Join(" ", msg);
+                //完成设备连接
+                if (len1 > 30 && Form2.value == 0) //Form2.value == 0进入设备查找时
+                {
+                    // Device name is the 8 characters starting at the first 'R', the serial the 5
+                    // after that; the check below keeps both substrings within the string.
+                    int indexnum = recvStr.IndexOf('R');
+                    if (indexnum >= 0 && indexnum + 13 <= recvStr.Length)
+                    {
+                        string deviceName = recvStr.Substring(indexnum, 8);
+                        string deviceSerial = recvStr.Substring(indexnum + 8, 5);
+                        SocketTest.deviceName = deviceName;
+                        SocketTest.deviceSerial = deviceSerial;
+                    }
+                }
+                else if (len1 > 30 && Form2.value > 2) // 非设备查找和设备联机状态时
+                {
+                    // Shown only when Form2.value is above 2; values 1 and 2 show nothing here.
+                    ShowMessage(Form1.frm2.txtRecvMssg, string.Format("收到消息：客户机IP--{0}，，端口--{1}", remotep.Address.ToString(), remotep.Port.ToString()));
+                    ShowMessage(Form1.frm2.txtRecvMssg, string.Format("消息内容：{0}", whatReceive));
+                }
+                //回传的端口保存到下拉组合框
+                if (!CompareAddStr(existIPnames, remotep.Address.ToString())) //存在false，不存在true
+                {
+                    AddtoStrArr(existIPnames, remotep.Address.ToString());
+                    AddtoStrArr(existIPnames, "192.168.0.107");
+                }
+                // Raised for every datagram, whatever its length or content.
+                if (receiveEndpointEvent != null)
+                {
+                    receiveEndpointEvent.Invoke(remotep.Address.ToString(),remotep.Port.ToString());
+                }
+
+                //驱动外部函数
+                if (receiveDisposeDataEvent != null)
+                {
+                    // Gets only the received bytes, trimmed to len1.
+                    receiveDisposeDataEvent.Invoke(msg);
+                }
+            }
+        }
+
+        //窗体委托函数
+        private void ShowMessage(RichTextBox txtbox, string message)
+        {
+            // Controls must be touched on the thread that made them, so calls from the receive
+            // thread are marshalled through Invoke.
+            if (txtbox.InvokeRequired)  //如果这是真的，那么主要的工作就是调用控制。换句话说，这种方法会在子线程运行，而不是在主窗体线程。   
+            {
+                ShowMessageDelegate ShowMessage = new ShowMessageDelegate(this.ShowMessage);  //调用代表所需的参数    
+                txtbox.Invoke(ShowMessage, txtbox, message);
+            }
+            else  //这个时候，我们是在主窗体中，可以进行工作。    
+            {
+                // Appends one line per call; the text is never trimmed, so it keeps growing.
+                txtbox.Text += message + "\r\n";
+            }
+        }
+        private void ShowMessageRefresh(ListBox txtbox, string[] message,int num) 
+        {
+            if (txtbox.InvokeRequired)  //如果这是真的，那么主要的工作就是调用控制。换句话说，这种方法会在子线程运行，而不是在主窗体线程。   
+            {
+                ShowMessageRefreshDelegate ShowMessageRefresh = new ShowMessageRefreshDelegate(this.ShowMessageRefresh);  //调用代表所需的参数    
+                txtbox.Invoke(ShowMessageRefresh, txtbox, message,num);
+            }
+            else  //这个时候，我们是在主窗体中，可以进行工作。    
+            {
+                // Clears the list and refills it with the first num entries of message; num must
+                // not exceed message.Length.
+                txtbox.Items.Clear();
+                for (int a = 0; a < num; a++)
+                {
+                    txtbox.Items.Add(message[a]);
+                }
+            }
+        }
+    }
+    /// <summary>
+    /// Base of every command: builds a frame in sendArray, sends it, and checks the reply frame
+    /// before handing its payload to disposeCorrectData.
+    /// </summary>
+    abstract class abCommand
+    {
+        protected byte[] sendArray = new byte[300];
+        protected int sendLen;
+        /// <summary>
+        /// Set true when this object sends; the first reply that arrives clears it, so only one
+        /// reply frame is taken per send.
+        /// </summary>
+        protected bool sendValidFlag; //表示发送一个数据包后是否取消接收；0默认发送单包取消；1发送后可接收多包
+        /// <summary>
+        /// When true, replies are taken even without a send of our own; it is never cleared here.
+        /// </summary>
+        public bool sendValidFlag_noRequire;
+
+        //接收方法
+        public bool recValidFlag;
+        public string recStatus;  //接收的状态string
+
+        public bool recDataValidFlag; //包含有接收有效的数据
+        public string recData; //存储有效的数据包
+
+        public SocketTest testp;
+        public IPEndPoint broadcastIpEndPointp;
+
+        public string className;  //传递类名，用于在form2中显示命令的名称
+
+        public event StatusRetHandler StatusRetEvent; //接收到状态，将面板打印到textbox
+        public event StatusRetHandler transmitEvent; //发送数据时触发类名
+
+        public event SerialPortEventHandler comReceiveDataEvent = null;
+
+        public abCommand()
+        {
+        }
+        public abstract void disposeSendArray();
+
+        //接口数据有效包显示后仍需要发送的函数；
+        public abstract void disposeCorrectData(byte[] arr);
+
+        //发送计算机名查询
+        public void sendMethod3(SocketTest testp, IPEndPoint broadcastIpEndPointp, Form1 fmp)
+        {
+            //允许发送一次
+            disposeSendArray();
+            byte[] temp1 = new byte[sendLen];
+            Array.Copy(sendArray, temp1, sendLen);
+            string tempstr = string.Join(" ", temp1);
+            // Replaces the shared receive handler, so replies now go to this command.
+            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            // Adds the form handler again on each call, so repeated sends show each status more
+            // than once.
+            StatusRetEvent += fmp.OnStatusRetNS;  //调用状态回传函数
+            testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
+        }
+
+        //发送数据，并且接收数据
+        public void sendMethodAndRec(SocketTest testp, IPEndPoint broadcastIpEndPointp, Form1 fmp)
+        {
+            //允许发送一次
+            disposeSendArray();
+            byte[] temp1 = new byte[sendLen];
+            Array.Copy(sendArray, temp1, sendLen);
+            string tempstr = string.Join(" ", temp1);
+
+            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            StatusRetEvent += fmp.OnStatusRetNS;  //调用状态回传函数
+            testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
+        }
+        public void sendMethodAndRec5(SocketTest testp, IPEndPoint broadcastIpEndPointp, Form2 fmp)
+        {
+            //允许发送一次
+            disposeSendArray();
+            byte[] temp1 = new byte[sendLen];
+            Array.Copy(sendArray, temp1, sendLen);
+            string tempstr = string.Join(" ", temp1);
+
+            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
+        }
+
+        /// <summary>
+        /// Frame layout: [0]=0x23 header, [1] command, [2..5] address, [6..7] big-endian data
+        /// length N, [8..8+N-1] data, [8+N] XOR of bytes 1..7+N; total N+9. Example: N=4 gives a
+        /// 13-byte frame with the checksum at index 12.
+        /// </summary>
+        protected void disposeSendArrayXor()
+        {
+            sendArray[0] = 0x23;
+            int len_cmd = sendArray[cmdid.len] * 256 + sendArray[cmdid.len + 1];
+            // Lengths over 256 leave sendArray and sendLen as they were, so the old length is
+            // sent.
+            if (len_cmd > 256)  //协议限制的长度为256
+            {
+            }
+            else
+            {
+                byte test1 = 0;
+                for (int i = 1; i < len_cmd + 8; i++)
+                {
+                    test1 ^= sendArray[i];
+                }
+                sendArray[len_cmd + 8] = test1;
+                sendLen = len_cmd + 9;
+            }
+        }
+
+        //发送数据，并且接收数据 conplex
+        public void sendMethodAndRecSimple()
+        {
+            if (transmitEvent != null)
+            {
+                transmitEvent(className);  //根据取得的中文名修改form2的显示
+            }
+
+            // disposeSendArray must fill the command, address and length first; the checksum is
+            // taken over what it wrote.
+            disposeSendArray();
+            disposeSendArrayXor();
+            byte[] temp1 = new byte[sendLen];
+            Array.Copy(sendArray, temp1, sendLen);
+
+            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            // Register comes before the flag and the send, so a reply cannot arrive before its
+            // handler is in place.
+            sendValidFlag = true;
+
+            // No frame is sent while Form2.value is 0, though the handler is still registered and
+            // the flag set.
+            if (Form2.value == 0)
+            {
+            }
+            else
+            {
+                testp.SendData(temp1, broadcastIpEndPointp);
+            }
+        }
+
+        //封包的有效性问题
+        public void examineArrayOrDisposeS(byte[] arr)  //变长数组的遍历
+        {
+            //这个时候需要确定是与需要判断的数据包相同，区分有效条件；
+            if (sendValidFlag || sendValidFlag_noRequire) //该变量为了发送者和非发送者分类
+            {
+                // Cleared before validating, so a bad reply also uses up the one expected reply.
+                sendValidFlag = false;  //只接收第一次的一帧数据，对于实时书记，一次性接受一帧数据就好2
+                string tempStatus = "初始的";
+                recValidFlag = true;  //作用是开始进入接收数据有效性判断的环节．
+                //数据包基本有效性判断(长度不小于9，头，除去头尾的异或)
+                if (arr.Length >= 9)
+                {
+                    if (arr[0] == 0x23)
+                    {
+                        int len_cmd = arr[6] * 256 + arr[7];
+                        if (len_cmd + 9 == arr.Length)
+                        {
+                            byte test1 = 0;
+                            for (int i = 1; i < arr.Length - 1; i++)
+                            {
+                                test1 ^= arr[i];
+                            }
+                            if (test1 == arr[len_cmd + 8])
+                            {
+                                tempStatus = "有正确的返回数据";
+                                byte[] arr1 = new byte[len_cmd];
+                                // Copies arr.Length - 9 bytes, which equals len_cmd because of the
+                                // length check above.
+                                Array.Copy(arr, 8, arr1, 0, arr.Length - 9);
+                                // disposeCorrectData may send the next request, and it runs before
+                                // the flags and events below.
+                                disposeCorrectData(arr1);
+                                recDataValidFlag = true;
+                                string tempstr2 = string.Join(" ", arr1);
+                                recData = tempstr2;
+
+                                //这个地方发送串口接收的内容出去，就是说把调用改成新的事件的方法
+                                SerialPortEventArgs composeportp = new SerialPortEventArgs();
+                                composeportp.receivedBytes = arr1;
+                                if (comReceiveDataEvent != null)
+                                {
+                                    comReceiveDataEvent(this, composeportp);
+                                }
+                            }
+                            else
+                            {
+                                tempStatus = "校验不对";
+                            }
+
+                        }
+                        else
+                        {
+                            tempStatus = "长度不对";
+                        }
+                    }
+                    else
+                    {
+                        tempStatus = "头不对";
+                    }
+                }
+                else
+                {
+                    tempStatus = "数据长度不对";
+                }
+                // Every frame looked at reports exactly one status string, whether it passed or
+                // failed.
+                if (StatusRetEvent != null)
+                {
+                    StatusRetEvent(tempStatus);
+                }
+                
+            }
+
+        }
+    }
+    class centreData
+    {
+        //事件处理函数
+        private bool recValidFlag;
+        private string recStatus;  //接收的状态string
+        public string teststr;
+
+        public void showForm(Form2 frmp)
+        {
+            frmp.showAString(teststr);
+        }
+    }
+
+    /// <summary>
+    /// Event data for payload bytes, used here for UDP replies too.
+    /// </summary>
+    public class SerialPortEventArgs : EventArgs
+    {
+        public bool isOpend = false;
+        public byte[] receivedBytes = null;
+    }
+}

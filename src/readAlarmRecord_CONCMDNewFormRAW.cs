@@ -1,0 +1,126 @@
+using System;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace SamePort
+{
+    /// <summary>
+    /// Same block-by-block read as the system settings, applied to the AlarmRECORDArray image.
+    /// </summary>
+    class readAlarmRecord_CONCMDNewFormRAW : abCommandContinueRAW
+    {
+        public byte[] StepsRecArray ;
+
+        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+
+        public readAlarmRecord_CONCMDNewFormRAW(Form5 fmp, Form1 fmp1, SocketTest testp, System.Net.IPEndPoint broadcastIpEndPointp)
+            : base(fmp1, testp, broadcastIpEndPointp)
+        {
+
+            this.comReceiveDataContiousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readAlarmRecord);
+            StepsRecArray = new byte[Marshal.SizeOf(typeof(AlarmRECORDArray))];
+
+            // Rounded-up block count, as in the system-settings read. A 1000-byte image takes 4
+            // steps, the last carrying 232 bytes.
+            this.totalSendStep = Marshal.SizeOf(typeof(AlarmRECORDArray)) / 256;
+            if (Marshal.SizeOf(typeof(AlarmRECORDArray)) % 256 != 0)
+
+                this.totalSendStep++;
+
+            if (Form1.strLanSelect == "中")
+            {
+                this.className = Fms.s("ds_ReadAlarmRecord");
+            }
+            else
+            {
+                this.className = "Read Alarm Record";
+            }
+
+            this.transmitEvent += new StatusRetHandler(fmp.OnClassNameShow);
+            this.ShowStepEvent += new ShowStepHandler(fmp.OnStepShow);
+            fmp.OnStepShow(this.currentSendStep + 1, this.totalSendStep);
+        }
+
+
+
+
+        public override void disposeSendArray()
+        {
+            sendArray[(int)cmdid.cmd] = (byte)0x83;
+            uint tempadd = (uint)0x0801E400;
+            // Alarm records start 1024 bytes past this base, at 0x0801E800.
+            tempadd += 1024;
+            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
+            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
+            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
+            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
+            sendArray[(int)cmdid.len] = 0;
+            sendArray[(int)cmdid.len + 1] = 0;
+        }
+
+
+
+        public override void disposeSendArray_continue(int stepp)
+        {
+            sendArray[(int)cmdid.cmd] = (byte)0x83;
+            uint tempadd = (uint)0x0801E400;
+            tempadd += 1024;
+            // Step 3 reads from 0x0801E800 + 768 = 0x0801EB00.
+            tempadd += (uint)(stepp*256);
+            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
+            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
+            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
+            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
+            sendArray[(int)cmdid.len] = 0;
+            sendArray[(int)cmdid.len + 1] = 0;
+        }
+
+        public override void Dispose_AfterSend(byte[] arr)
+        {
+            //更改显示窗口数据
+
+            //读取完毕
+
+            SerialPortEventArgs e = new SerialPortEventArgs();
+            // Form5 receives the complete buffer once, after all blocks are in.
+            e.receivedBytes = StepsRecArray;
+
+
+
+            if (this.comReceiveDataContiousEvent != null)
+            {
+                this.comReceiveDataContiousEvent(this, e);
+            }
+        }
+
+
+        public override void IntervalDispose_receive(byte[] arr)
+        {
+
+            if (this.currentSendStep == this.totalSendStep - 1)
+            {
+
+
+                // The last block copies only the remainder, so StepsRecArray ends exactly at the
+                // AlarmRECORDArray size.
+                Array.Copy(arr, 0, StepsRecArray,256*this.currentSendStep,  Marshal.SizeOf(typeof(AlarmRECORDArray)) % 256);
+            }
+            else
+            {
+                Array.Copy(arr, 0, StepsRecArray, 256 * this.currentSendStep, 256);
+            }
+
+        }
+
+        public override Boolean EstimateReceiveDataNormal(byte[] arr)
+        {
+            // Any reply that is not exactly 256 bytes is rejected.
+            if (arr.Length == 256)
+            {
+                return true;
+            }
+            return false;
+        }
+    }
+}

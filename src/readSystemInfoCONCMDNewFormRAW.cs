@@ -1,0 +1,134 @@
+using System;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+
+
+namespace SamePort
+{
+    /// <summary>
+    /// Reads the SysInfo image from the device one 256-byte block per step, then hands the
+    /// assembled buffer to Form5.
+    /// </summary>
+    class readSystemInfoCONCMDNewFormRAW : abCommandContinueRAW
+    {
+        public byte[] StepsRecArray ;
+
+        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+
+        public readSystemInfoCONCMDNewFormRAW(Form5 fmp, Form1 fmp1, SocketTest testp, System.Net.IPEndPoint broadcastIpEndPointp)
+            : base(fmp1, testp, broadcastIpEndPointp)
+        {
+
+            this.comReceiveDataContiousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo);
+            StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
+
+            // Step count is the block count rounded up. For example, a 600-byte SysInfo gives 2
+            // full blocks plus a remainder, so 3 steps.
+            this.totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
+            if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
+
+                this.totalSendStep++;
+
+
+            if (Form1.strLanSelect == "中")
+            {
+                this.className = Fms.s("ds_ReadCommand");
+            }
+            else
+            {
+                this.className = "Read Command";
+            }
+
+
+            this.transmitEvent += new StatusRetHandler(fmp.OnClassNameShow);
+            this.ShowStepEvent += new ShowStepHandler(fmp.OnStepShow);
+
+            // currentSendStep is zero-based, so 1 is added for the progress shown to the user.
+            fmp.OnStepShow(this.currentSendStep + 1, this.totalSendStep);
+        }
+
+
+
+
+        public override void disposeSendArray()
+        {
+            sendArray[(int)cmdid.cmd] = (byte)0x83;
+            uint tempadd = (uint)0x0801F400;
+            // The address goes out most significant byte first.
+            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
+            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
+            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
+            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
+            sendArray[(int)cmdid.len] = 0;
+            sendArray[(int)cmdid.len + 1] = 0;
+        }
+
+
+
+        public override void disposeSendArray_continue(int stepp)
+        {
+            sendArray[(int)cmdid.cmd] = (byte)0x83;
+            uint tempadd = (uint)0x0801F400;
+            // Each step reads the next block. Step 2 targets 0x0801F400 + 512 = 0x0801F600.
+            tempadd += (uint)(stepp * 256);
+            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
+            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
+            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
+            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
+            sendArray[(int)cmdid.len] = 0;
+            sendArray[(int)cmdid.len + 1] = 0;
+        }
+
+        public override void Dispose_AfterSend(byte[] arr)
+        {
+            SerialPortEventArgs e = new SerialPortEventArgs();
+            // The event carries the whole assembled buffer, not the last reply.
+            e.receivedBytes = StepsRecArray;
+
+
+
+            if (this.comReceiveDataContiousEvent != null)
+            {
+                this.comReceiveDataContiousEvent(this, e);
+            }
+        }
+
+
+        public override void IntervalDispose_receive(byte[] arr)
+        {
+
+            if (this.currentSendStep == this.totalSendStep - 1)
+            {
+
+
+                // The final block holds only the remainder of the SysInfo size; a full 256-byte
+                // copy would overrun StepsRecArray. With 600 bytes, step 2 copies 88 bytes at
+                // offset 512.
+                Array.Copy(arr, 0, StepsRecArray, 256 * this.currentSendStep, Marshal.SizeOf(typeof(SysInfo)) % 256);
+            }
+            else
+            {
+                Array.Copy(arr, 0, StepsRecArray, 256 * this.currentSendStep, 256);
+            }
+
+
+        }
+
+
+
+        /// <summary>
+        /// A reply is accepted only when it is exactly one 256-byte block.
+        /// </summary>
+        public override Boolean EstimateReceiveDataNormal(byte[] arr)
+        {
+            if (arr.Length == 256)
+            {
+
+                return true;
+            }
+            return false;
+        }
+    }
+}
