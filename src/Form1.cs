@@ -10,6 +10,99 @@ using System.Net;
 namespace SamePort
 {
     /// <summary>
+    /// 通讯窗口：本机IP/端口、广播地址、设备端口，收发的数据和回传状态；启动时建立SocketTest和各界面。
+    /// </summary>
+    public partial class Form1 : Form
+    {
+        public static Form1 frm2;  //唯一的通讯窗口，SocketTest和各命令类通过它取得本机IP、端口
+        public static string strLanSelect = "中";  //"中"或"英"
+
+        public SocketTest socketTest;
+        Form2 f2;
+        Form5 f5;
+
+        public Form1()
+        {
+            InitializeComponent();
+            frm2 = this;
+            txtBroadcastIP.Text = Properties.Settings.Default.BroadcastAddress;
+        }
+
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            socketTest = new SocketTest();
+            socketTest.showSendDataEvent += ShowSendData;
+            socketTest.StartReceive();
+
+            f2 = new Form2();
+            f5 = new Form5();
+            f5.f2 = f2;
+            f2._bbb += Form2_bbb;
+            f2._bbb_SelectGridIP += Form2_bbb_SelectGridIP;
+            f2.Show();
+            Form2_bbb(null, null);
+        }
+
+        //刷新：向广播地址查询设备
+        private void Form2_bbb(object sender, EventArgs e)
+        {
+            IPEndPoint broadcastIpEndPoint = new IPEndPoint(IPAddress.Parse(txtBroadcastIP.Text), int.Parse(tbxDevicePort.Text));
+            new CMDsQueryFacilityBroadcast(f2, this, socketTest, broadcastIpEndPoint).sendMethodAndRecSimple();
+        }
+
+        //选中设备：IP、名称、型号、版本
+        private void Form2_bbb_SelectGridIP(object ip, object name, object model, object version)
+        {
+            f5.ShowDevice(Convert.ToString(ip), Convert.ToString(name), Convert.ToString(model), Convert.ToString(version), int.Parse(tbxDevicePort.Text));
+        }
+
+        /// <summary>
+        /// 在接收线程调用时转到界面线程执行method，返回true；已在界面线程时返回false。
+        /// </summary>
+        public static bool InvokeOnUi(Control control, Delegate method, params object[] args)
+        {
+            if (!control.InvokeRequired)
+                return false;
+            try
+            {
+                control.Invoke(method, args);
+            }
+            catch (Exception)
+            {
+            }
+            return true;
+        }
+
+        public void OnStatusRetNS(string str)
+        {
+            if (InvokeOnUi(this, new Action<string>(OnStatusRetNS), str))
+                return;
+            lblStatus.Text = str;
+            f2.OnStatusRetNSStrc(str);
+        }
+
+        private void ShowSendData(byte[] data)
+        {
+            if (InvokeOnUi(this, new Action<byte[]>(ShowSendData), data))
+                return;
+            txtSendMssg.AppendText("发送：" + string.Join(" ", data) + "\r\n");
+        }
+
+        //按输入的本机IP、端口重新连接
+        private void btnReconnect_Click(object sender, EventArgs e)
+        {
+            socketTest.Close();
+            socketTest.Test();
+            socketTest.StartReceive();
+        }
+
+        private void Form1_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            socketTest.Close();
+        }
+    }
+
+    /// <summary>
     /// Wraps one UDP socket bound to the local IP and port typed into Form2, runs a background
     /// receive loop, and hands each datagram to whichever command object registered last.
     /// </summary>
@@ -30,6 +123,7 @@ namespace SamePort
             // ReuseAddress is set before Bind so the same local port can be bound again, which
             // Test relies on when it rebinds.
             _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _socket.EnableBroadcast = true;  //设备查找发送到广播地址
             _local = new IPEndPoint(IPAddress.Parse(Form1.frm2.txtLocateIP1.Text), int.Parse(Form1.frm2.tbxlocalPort.Text));  //主机ip
             _socket.Bind(_local);
         }
@@ -42,6 +136,7 @@ namespace SamePort
             //重新定义套接字用于重连接
             _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
+            _socket.EnableBroadcast = true;  //设备查找发送到广播地址
             _local = new IPEndPoint(IPAddress.Parse(Form1.frm2.txtLocateIP1.Text), int.Parse(Form1.frm2.tbxlocalPort.Text));  //主机ip
             _socket.Bind(_local);
         }
@@ -479,4 +574,9 @@ namespace SamePort
         public bool isOpend = false;
         public byte[] receivedBytes = null;
     }
+
+    public delegate void showSendDataHandler(byte[] data);  //显示发送的数据帧
+    public delegate void StatusRetHandler(string str);  //回传状态、命令名称
+    public delegate void SerialPortEventHandler(object sender, SerialPortEventArgs e);
+    public delegate void ShowStepHandler(int step, int total);  //当前序列和总序列
 }

@@ -383,13 +383,12 @@ namespace SamePort
                 }
                 else
                 {
-                    // The form hides and passes the row only when a handler is attached. Column 3
-                    // is always taken from row 0.
+                    // The form hides and passes the row only when a handler is attached.
                     if (this._bbb_SelectGridIP!= null)
                     {
                         this.Hide();
                         _ipStr = dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
-                        _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value, this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[0].Cells[3].Value);
+                        _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value, this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
                     }
                 }
             }
@@ -476,9 +475,8 @@ namespace SamePort
 
                 _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
-                // With device info shown, the row's IP and name are passed, along with model and
-                // version from row 0.
-                _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value,   this.dataGridView1.Rows[0].Cells[2].Value, this.dataGridView1.Rows[0].Cells[3].Value);
+                // With device info shown, the row's IP, name, model and version are passed.
+                _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value,   this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
                 this.Hide();
             
 

@@ -69,7 +69,7 @@ namespace SamePort
 
     class queryFacility3 : abCommand
     {
-        public queryFacility3(Form3 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
+        public queryFacility3(Form2 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
         {
             this.testp = testp;
             this.broadcastIpEndPointp = broadcastIpEndPointp;
@@ -110,7 +110,7 @@ namespace SamePort
 
             if (Form1.strLanSelect == "中")  //中进行的指令
             {
-                className = Fms.s(Fms.s("ds_inquirycommand"));   //查询指令
+                className = Fms.s("ds_inquirycommand");   //查询指令
             }
             else
             {
@@ -282,11 +282,11 @@ namespace SamePort
         protected int totalSendStep;
         protected int currentSendStep;
 
-        public byte[] StepsRecArray = new byte[Marshal.SizeOf(typeof(systemInfo))];
+        public byte[] StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
 
         public event SerialPortEventHandler comReceiveDataContiousEvent = null;
 
-        public readDeviceInfoCONCMD(Form4 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
+        public readDeviceInfoCONCMD(Form2 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
         {
             this.testp = testp;
             this.broadcastIpEndPointp = broadcastIpEndPointp;
@@ -296,8 +296,8 @@ namespace SamePort
             // totalSendStep is the whole number of 256-byte blocks, but a remainder increments
             // currentSendStep, not totalSendStep, so the partial last block is not requested and
             // the first reply is stored at offset 256.
-            totalSendStep = Marshal.SizeOf(typeof(systemInfo)) / 256;
-            if (Marshal.SizeOf(typeof(systemInfo)) % 256 != 0)
+            totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
+            if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
                 currentSendStep++;
 
             StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
@@ -523,17 +523,17 @@ namespace SamePort
     }
 
     /// <summary>
-    /// Reads a systemInfo structure in ceil(size/256) blocks, e.g. 600 bytes gives 3 steps.
+    /// Reads a SysInfo structure in ceil(size/256) blocks, e.g. 600 bytes gives 3 steps.
     /// </summary>
     class readDeviceInfoCONCMDNew : abCommandContinue  //内部控制流
     {
-        public readDeviceInfoCONCMDNew(Form4 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
+        public readDeviceInfoCONCMDNew(Form2 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
             :base(fmp1, testp, broadcastIpEndPointp)
         {
             comReceiveDataContiousEvent += fmp.ComReceiveDataEvent;
-            StepsRecArray = new byte[Marshal.SizeOf(typeof(systemInfo))];
-            totalSendStep = Marshal.SizeOf(typeof(systemInfo)) / 256;
-            if (Marshal.SizeOf(typeof(systemInfo)) % 256 != 0)
+            StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
+            totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
+            if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
                 totalSendStep++;
         }
 
@@ -561,9 +561,9 @@ namespace SamePort
             :base(fmp1, testp, broadcastIpEndPointp)
         {
             comReceiveDataContiousEvent += fmp.f2.ComReceiveDataEvent;
-            StepsRecArray = new byte[Marshal.SizeOf(typeof(systemInfo))];
-            totalSendStep = Marshal.SizeOf(typeof(systemInfo)) / 256;
-            if (Marshal.SizeOf(typeof(systemInfo)) % 256 != 0)
+            StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
+            totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
+            if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
                 totalSendStep++;
         }
 
