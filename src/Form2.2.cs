@@ -387,7 +387,9 @@ namespace SamePort
                     if (this._bbb_SelectGridIP!= null)
                     {
                         this.Hide();
-                        _ipStr = dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
+                        // A blank first-discovery row keeps the remembered device's IP for direct connect.
+                        if (dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() != "")
+                            _ipStr = dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
                         _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value, this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
                     }
                 }
@@ -473,7 +475,9 @@ namespace SamePort
             {
                 
 
-                _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
+                // A blank first-discovery row keeps the remembered device's IP for direct connect.
+                if (this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() != "")
+                    _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
                 // With device info shown, the row's IP, name, model and version are passed.
                 _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value,   this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);

@@ -70,6 +70,32 @@ namespace SamePort.Tests
             Form1.Invoke(a);
         }
 
+        /// <summary>
+        /// For actions that show a message box on the UI thread: does not wait for them.
+        /// </summary>
+        public void Post(Action a)
+        {
+            Form1.BeginInvoke(a);
+        }
+
+        public DataGridView Grid
+        {
+            get { return (DataGridView)Box(Form2, "dataGridView1"); }
+        }
+
+        public int RowOf(string ip)
+        {
+            return Get(() => Grid.Rows.Cast<DataGridViewRow>().First(r => ip.Equals(r.Cells[0].Value)).Index);
+        }
+
+        /// <summary>
+        /// Raises a grid mouse event as a click does (OnCellContentClick, OnCellMouseDoubleClick).
+        /// </summary>
+        public void GridEvent(string method, EventArgs args)
+        {
+            Post(() => typeof(DataGridView).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Grid, new object[] { args }));
+        }
+
         public string Text(Form form, string name)
         {
             return Get(() => Box(form, name).Text);
@@ -86,7 +112,10 @@ namespace SamePort.Tests
         }
 
         public Form2 Form2 { get { return (Form2)Open<Form2>(); } }
-        public Form5 Form5 { get { return (Form5)Open<Form5>(); } }
+        public Form5 Form5
+        {
+            get { return (Form5)typeof(Form1).GetField("f5", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form1); }
+        }
 
         public void WaitFor(Func<bool> condition, string what)
         {
