@@ -60,6 +60,19 @@ namespace SamePort.Tests
             return form.Controls.Find(name, true)[0];
         }
 
+        /// <summary>
+        /// The state the start leaves: Form2_Load's value 0 and Form1's refresh handler run once,
+        /// so announcing devices are remembered.
+        /// </summary>
+        public void AsAtStart()
+        {
+            Do(() =>
+            {
+                Form2.value = 0;
+                typeof(Form1).GetMethod("Form2_bbb", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form1, new object[] { null, null });
+            });
+        }
+
         public T Get<T>(Func<T> f)
         {
             return (T)Form1.Invoke(f);
@@ -160,8 +173,37 @@ namespace SamePort.Tests
                 Path.Combine(Root, "stubs/DeviceStandIn/bin/Debug/DeviceStandIn.exe"), file, port, Get(() => Form1.tbxlocalPort.Text)))
             { UseShellExecute = false, RedirectStandardOutput = true });
             Assert.Contains("device(s) on port", p.StandardOutput.ReadLine());
+            Thread.Sleep(300);  // lets the program take the announcements before the test acts, as a user would
+            Do(() => { });
             Do(() => Box(Form1, "tbxDevicePort").Text = port.ToString());
             return new Devices { Process = p };
+        }
+
+        /// <summary>
+        /// A reply frame as a device builds it.
+        /// </summary>
+        public static byte[] Frame(byte cmd, params byte[] data)
+        {
+            byte[] frame = new byte[data.Length + 9];
+            frame[0] = 0x23;
+            frame[1] = cmd;
+            frame[7] = (byte)data.Length;
+            frame[6] = (byte)(data.Length >> 8);
+            data.CopyTo(frame, 8);
+            for (int i = 1; i < frame.Length - 1; i++)
+                frame[frame.Length - 1] ^= frame[i];
+            return frame;
+        }
+
+        /// <summary>
+        /// Refreshes the list and opens the device with this IP through its Enter button.
+        /// </summary>
+        public void OpenDevice(string ip)
+        {
+            Click(Form2, "button1");
+            WaitFor(() => Grid.Rows.Cast<DataGridViewRow>().Any(r => ip.Equals(r.Cells[0].Value) && "" != (string)r.Cells[2].Value), "the device's row");
+            GridEvent("OnCellContentClick", new DataGridViewCellEventArgs(4, RowOf(ip)));
+            WaitFor(() => Form5.Visible, "Form5");
         }
 
         public void Dispose()

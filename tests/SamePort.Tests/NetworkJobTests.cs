@@ -21,7 +21,7 @@ namespace SamePort.Tests
             Assert.Equal(app.Text(app.Form1, "tbxlocalPort"), app.Form1.socketTest._local.Port.ToString());
             Assert.True(app.Get(() => app.Form2.Visible));
 
-            app.Do(() => Form2.value = 0);  // as Form2_Load leaves it
+            app.AsAtStart();
             using (app.StartDevices("device 127.0.0.8 boiler-h 1111 RTU-2800 V3.02"))
             {
                 app.WaitFor(() => Form2._model == "RTU-2800", "the announcement");
@@ -52,15 +52,12 @@ namespace SamePort.Tests
         {
             using (app.StartDevices("device 127.0.0.4 pump-c 1234 RTU-2000 V1.00", "device 127.0.0.5 valve-d 4321 RTU-2100 V1.10"))
             {
-                app.Click(app.Form2, "button1");
-                app.WaitFor(() => "RTU-2100".Equals(app.Grid.Rows[1].Cells[2].Value), "two rows");
                 foreach (string[] row in new[] { new[] { "127.0.0.5", "valve-d", "RTU-2100", "V1.10" }, new[] { "127.0.0.4", "pump-c", "RTU-2000", "V1.00" } })
                 {
-                    int i = app.RowOf(row[0]);
                     if (row[0] == "127.0.0.5")
-                        app.GridEvent("OnCellContentClick", new DataGridViewCellEventArgs(4, i));
+                        app.OpenDevice(row[0]);
                     else
-                        app.GridEvent("OnCellMouseDoubleClick", new DataGridViewCellMouseEventArgs(1, i, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
+                        app.GridEvent("OnCellMouseDoubleClick", new DataGridViewCellMouseEventArgs(1, app.RowOf(row[0]), 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
                     app.WaitFor(() => app.Form5.Visible && !app.Form2.Visible, "Form5");
                     Assert.Equal(row, app.Get(() => new[] { "lblIP", "lblName", "lblModel", "lblVersion" }.Select(n => App.Box(app.Form5, n).Text).ToArray()));
                     app.Do(() => app.Form5.Close());
@@ -76,7 +73,7 @@ namespace SamePort.Tests
         [Fact]
         public void DirectConnectOpensTheAnnouncedDeviceAndCommandsReachIt()
         {
-            app.Do(() => Form2.value = 0);  // as Form2_Load leaves it
+            app.AsAtStart();
             using (app.StartDevices("device 127.0.0.9 direct-e 5555 RTU-2900 V4.00"))
             {
                 app.WaitFor(() => Form2._model == "RTU-2900", "the announcement");
