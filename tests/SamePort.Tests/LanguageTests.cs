@@ -22,6 +22,13 @@ namespace SamePort.Tests
             app.Do(() => ((ComboBox)App.Box(app.Form2, "comboBox1")).SelectedIndex = index);
         }
 
+        //Form2's title, a button and a column header, Form5's title and a button
+        string[] Texts()
+        {
+            return app.Get(() => new[] { app.Form2.Text, App.Box(app.Form2, "button1").Text, app.Grid.Columns[0].HeaderText,
+                app.Form5.Text, App.Box(app.Form5, "btnPassword").Text });
+        }
+
         static string Saved()
         {
             Properties.Settings.Default.Reload();
@@ -35,8 +42,7 @@ namespace SamePort.Tests
             try
             {
                 Choose(1);
-                Assert.Equal(new[] { "Device List", "Refresh", "IP Address", "Device", "Verify Password" }, app.Get(() => new[] {
-                    app.Form2.Text, App.Box(app.Form2, "button1").Text, app.Grid.Columns[0].HeaderText, app.Form5.Text, App.Box(app.Form5, "btnPassword").Text }));
+                Assert.Equal(new[] { "Device List", "Refresh", "IP Address", "Device", "Verify Password" }, Texts());
                 Assert.Equal("英", Form1.strLanSelect);
                 Assert.Equal("Password Error !", Fms.s("ds_PasswordError"));
                 Assert.Equal("en-US", Saved());
@@ -45,8 +51,7 @@ namespace SamePort.Tests
             {
                 Choose(0);
             }
-            Assert.Equal(new[] { "设备列表", "刷新", "IP地址", "设备", "验证密码" }, app.Get(() => new[] {
-                app.Form2.Text, App.Box(app.Form2, "button1").Text, app.Grid.Columns[0].HeaderText, app.Form5.Text, App.Box(app.Form5, "btnPassword").Text }));
+            Assert.Equal(new[] { "设备列表", "刷新", "IP地址", "设备", "验证密码" }, Texts());
             Assert.Equal("中", Form1.strLanSelect);
             Assert.Equal("密码错误 !", Fms.s("ds_PasswordError"));
             Assert.Equal("zh-CN", Saved());
