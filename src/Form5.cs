@@ -117,29 +117,42 @@ namespace SamePort
             lblStep.Text = step + "/" + total;
         }
 
+        //未选设备时提示，不发送命令
+        bool DeviceChosen()
+        {
+            if (deviceEndPoint == null)
+                MessageBox.Show(Fms.s("ds_noid"));
+            return deviceEndPoint != null;
+        }
+
         private void btnPassword_Click(object sender, EventArgs e)
         {
-            new CMDsAuthentification(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+            if (DeviceChosen())
+                new CMDsAuthentification(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnQuery_Click(object sender, EventArgs e)
         {
-            new CMDsQueryFacility(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+            if (DeviceChosen())
+                new CMDsQueryFacility(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnReadSys_Click(object sender, EventArgs e)
         {
-            new readSystemInfoCONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+            if (DeviceChosen())
+                new readSystemInfoCONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnWriteSys_Click(object sender, EventArgs e)
         {
-            new writeSystemInfoCONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+            if (DeviceChosen())
+                new writeSystemInfoCONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnReadAlarm_Click(object sender, EventArgs e)
         {
-            new readAlarmRecord_CONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+            if (DeviceChosen())
+                new readAlarmRecord_CONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnDirect_Click(object sender, EventArgs e)

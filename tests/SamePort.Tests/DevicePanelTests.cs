@@ -61,6 +61,28 @@ namespace SamePort.Tests
             }
         }
 
+        [Fact]
+        public void ACommandWithNoDeviceShowsNoIdSendsNothingAndTheProgramGoesOn()
+        {
+            using (app.StartDevices(Pump))
+            {
+                app.Click(app.Form2, "button1");
+                app.WaitFor(() => app.Grid.Rows.Cast<DataGridViewRow>().Any(r => "127.0.0.2".Equals(r.Cells[0].Value)), "the device's row");
+                app.GridEvent("OnCellContentClick", new DataGridViewCellEventArgs(4, app.RowOf("")));
+                app.WaitFor(() => app.Form5.Visible, "Form5");
+                app.Do(() => App.Box(app.Form1, "txtSendMssg").Text = "");
+                app.Post(() => ((Button)App.Box(app.Form5, "btnQuery")).PerformClick());
+                Assert.Equal("未有id", app.TakeMessage());
+                Assert.Equal("", app.Text(app.Form1, "txtSendMssg"));
+
+                app.Do(() => app.Form5.Close());
+                app.OpenDevice("127.0.0.2");
+                app.Do(() => App.Box(app.Form5, "lblName").Text = "");
+                app.Click(app.Form5, "btnQuery");
+                app.WaitFor(() => App.Box(app.Form5, "lblName").Text == "pump-a", "the device's answer");
+            }
+        }
+
         void ReadSettings()
         {
             Type("txtSysName", "");
