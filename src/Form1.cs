@@ -129,10 +129,11 @@ namespace SamePort
         }
         /// <summary>
         /// Replaces the socket with a fresh one on the same local endpoint, for reconnecting; the
-        /// old socket is not closed here.
+        /// old socket is closed first.
         /// </summary>
         public void Test()  //在SocketTest(){}外
         {
+            _socket.Close();  //释放旧套接字及其端口
             //重新定义套接字用于重连接
             _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
@@ -230,12 +231,13 @@ namespace SamePort
         }
 
         /// <summary>
-        /// Stops the receive thread only; the socket stays open.
+        /// Stops the receive thread and closes the socket, so its port is free again.
         /// </summary>
         public void Close()
         {
             if (_receiveThread != null)
                 _receiveThread.Abort();
+            _socket.Close();
         }
 
 
@@ -250,7 +252,15 @@ namespace SamePort
                 //接受数据
                 byte[] data = new byte[1024];
                 EndPoint tempp = new IPEndPoint(IPAddress.Any, 0);
-                int len1 = _socket.ReceiveFrom(data, ref tempp);
+                int len1;
+                try
+                {
+                    len1 = _socket.ReceiveFrom(data, ref tempp);
+                }
+                catch (SocketException)  //如发往无监听端口后的连接重置：丢弃，继续接收
+                {
+                    continue;
+                }
                 IPEndPoint remotep = tempp as IPEndPoint;
                 // Decodes the whole 1024-byte buffer, so bytes past len1 are still part of this
                 // string, left over from no earlier packet since the buffer is new each time.
@@ -264,9 +274,9 @@ namespace SamePort
                 if (len1 > 30 && Form2.value == 0) //Form2.value == 0进入设备查找时
                 {
                     // Device name is the 8 characters starting at the first 'R', the serial the 5
-                    // after that; the check below keeps both substrings within the string.
+                    // after that; the check below keeps both substrings within the received bytes.
                     int indexnum = recvStr.IndexOf('R');
-                    if (indexnum >= 0 && indexnum + 13 <= recvStr.Length)
+                    if (indexnum >= 0 && indexnum + 13 <= len1)
                     {
                         string deviceName = recvStr.Substring(indexnum, 8);
                         string deviceSerial = recvStr.Substring(indexnum + 8, 5);
@@ -284,7 +294,8 @@ namespace SamePort
                 if (!CompareAddStr(existIPnames, remotep.Address.ToString())) //存在false，不存在true
                 {
                     AddtoStrArr(existIPnames, remotep.Address.ToString());
-                    AddtoStrArr(existIPnames, "192.168.0.107");
+                    if (!CompareAddStr(existIPnames, "192.168.0.107"))
+                        AddtoStrArr(existIPnames, "192.168.0.107");
                 }
                 // Raised for every datagram, whatever its length or content.
                 if (receiveEndpointEvent != null)
@@ -389,8 +400,8 @@ namespace SamePort
             string tempstr = string.Join(" ", temp1);
             // Replaces the shared receive handler, so replies now go to this command.
             testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
-            // Adds the form handler again on each call, so repeated sends show each status more
-            // than once.
+            // Removed first, so repeated sends still show each status once.
+            StatusRetEvent -= fmp.OnStatusRetNS;
             StatusRetEvent += fmp.OnStatusRetNS;  //调用状态回传函数
             testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
         }
@@ -405,6 +416,7 @@ namespace SamePort
             string tempstr = string.Join(" ", temp1);
 
             testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            StatusRetEvent -= fmp.OnStatusRetNS;
             StatusRetEvent += fmp.OnStatusRetNS;  //调用状态回传函数
             testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
         }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -97,9 +98,11 @@ namespace SamePort.Tests
             app.Click(app.Form2, "button2");
             Assert.True(app.Get(() => app.Form1.Visible));
 
+            int oldPort = app.Form1.socketTest._local.Port;
             app.Do(() => app.Form1.tbxlocalPort.Text = "16002");
             app.Click(app.Form1, "btnReconnect");
             Assert.Equal(16002, app.Form1.socketTest._local.Port);
+            Assert.DoesNotContain(File.ReadAllLines("/proc/net/udp"), l => l.Contains(":" + oldPort.ToString("X4") + " "));  // the old socket is closed
             using (app.StartDevices("device 127.0.0.6 meter-f 2222 RTU-2600 V2.00"))
             {
                 app.Do(() => { App.Box(app.Form1, "txtSendMssg").Text = ""; App.Box(app.Form1, "lblStatus").Text = ""; });
