@@ -103,7 +103,7 @@ namespace SamePort
                     // overwrites the same row.
                     this.dataGridView1.Rows[retSpaceRow(0)].Cells[0].Value = "";
                 }
-                else
+                else if (retSpaceRow(0) < 30)  //30行都已占用时不再添加
                 {
                     this.dataGridView1.Rows[retSpaceRow(0)].Cells[0].Value = ps;
 
@@ -436,13 +436,15 @@ namespace SamePort
             {
                 return;
             }
-            // An empty row-0 model cell means the grid is in the first-discovery mode, so only the
-            // IP is passed on.
-            if (columnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && this.dataGridView1.Rows[0].Cells[2].Value == null)
+            // An empty (null or "") row-0 model cell means the grid is in the first-discovery mode,
+            // so only the IP is passed on.
+            if (columnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && Convert.ToString(this.dataGridView1.Rows[0].Cells[2].Value) == "")
             {
                 ps = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
-                _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
+                // A blank first-discovery row keeps the remembered device's IP for direct connect.
+                if (ps != "")
+                    _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
 
                 // In first-discovery mode, column 0 holds "", so clicking that row shows the no-id
@@ -471,7 +473,7 @@ namespace SamePort
                 }
 
             }
-            else if(columnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && this.dataGridView1.Rows[0].Cells[2].Value != null)
+            else if(columnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && Convert.ToString(this.dataGridView1.Rows[0].Cells[2].Value) != "")
             {
                 
 

@@ -61,14 +61,17 @@ namespace SamePort.Tests
         }
 
         /// <summary>
-        /// The state the start leaves: Form2_Load's value 0 and Form1's refresh handler run once,
-        /// so announcing devices are remembered.
+        /// The state the start leaves: an empty list, Form2_Load's value 0 and Form1's refresh
+        /// handler run once, so announcing devices are remembered.
         /// </summary>
         public void AsAtStart()
         {
             Do(() =>
             {
                 Form2.value = 0;
+                foreach (DataGridViewRow row in Grid.Rows)
+                    for (int c = 0; c < 4; c++)
+                        row.Cells[c].Value = null;
                 typeof(Form1).GetMethod("Form2_bbb", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form1, new object[] { null, null });
             });
         }
@@ -201,7 +204,7 @@ namespace SamePort.Tests
         public void OpenDevice(string ip)
         {
             Click(Form2, "button1");
-            WaitFor(() => Grid.Rows.Cast<DataGridViewRow>().Any(r => ip.Equals(r.Cells[0].Value) && "" != (string)r.Cells[2].Value), "the device's row");
+            WaitFor(() => Grid.Rows.Cast<DataGridViewRow>().Any(r => ip.Equals(r.Cells[0].Value) && !string.IsNullOrEmpty((string)r.Cells[2].Value)), "the device's row");
             GridEvent("OnCellContentClick", new DataGridViewCellEventArgs(4, RowOf(ip)));
             WaitFor(() => Form5.Visible, "Form5");
         }

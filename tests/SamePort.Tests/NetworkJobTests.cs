@@ -78,8 +78,11 @@ namespace SamePort.Tests
             using (app.StartDevices("device 127.0.0.9 direct-e 5555 RTU-2900 V4.00"))
             {
                 app.WaitFor(() => Form2._model == "RTU-2900", "the announcement");
-                // The announced device is kept out of the list: its blank row opens an empty Form5.
-                app.GridEvent("OnCellContentClick", new DataGridViewCellEventArgs(4, app.Get(() => app.Form2.retSpaceRow(0))));
+                // The announced device is kept out of the list: its blank row has no id for Enter,
+                // and a double click opens an empty Form5.
+                app.GridEvent("OnCellContentClick", new DataGridViewCellEventArgs(4, 0));
+                Assert.Equal("未有id", app.TakeMessage());
+                app.GridEvent("OnCellMouseDoubleClick", new DataGridViewCellMouseEventArgs(0, 0, 0, 0, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0)));
                 app.WaitFor(() => app.Form5.Visible, "Form5");
                 app.Click(app.Form5, "btnDirect");
                 Assert.Equal(new[] { "127.0.0.9", "RTU-2900", "V4.00" }, app.Get(() => new[] { "lblIP", "lblModel", "lblVersion" }.Select(n => App.Box(app.Form5, n).Text).ToArray()));
@@ -87,6 +90,7 @@ namespace SamePort.Tests
 
                 app.Click(app.Form5, "btnQuery");
                 app.WaitFor(() => App.Box(app.Form5, "lblName").Text == "direct-e", "the device's answer");
+                app.Do(() => app.Form5.Close());
             }
         }
 
