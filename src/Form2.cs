@@ -51,6 +51,9 @@ namespace SamePort
 
         public queryFacility2(Form2 fmp,Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
         {
+            this.testp = testp;
+            this.broadcastIpEndPointp = broadcastIpEndPointp;
+
             StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
 
             //需要显示才需要用到这个类
@@ -293,12 +296,11 @@ namespace SamePort
 
 
             currentSendStep = 0;
-            // totalSendStep is the whole number of 256-byte blocks, but a remainder increments
-            // currentSendStep, not totalSendStep, so the partial last block is not requested and
-            // the first reply is stored at offset 256.
+            // totalSendStep is the block count rounded up, so a partial last block is requested
+            // too.
             totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
             if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
-                currentSendStep++;
+                totalSendStep++;
 
             StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
 
@@ -381,11 +383,12 @@ namespace SamePort
         public abstract void disposeSendArray_continue(int stepp);
 
         /// <summary>
-        /// No checksum is added here, so disposeSendArray_continue must build the whole frame.
+        /// The checksum is added after disposeSendArray_continue fills the frame for this step.
         /// </summary>
         public void sendMethodInternalContl(int stepp)
         {
             disposeSendArray_continue(stepp);
+            disposeSendArrayXor();
             byte[] temp1 = new byte[sendLen];
             Array.Copy(sendArray, temp1, sendLen);
 

@@ -150,6 +150,29 @@ namespace SamePort.Tests
         }
 
         [Fact]
+        public void EarlierVariantsSendToTheirDeviceAndRequestEveryBlockWithItsOwnChecksum()
+        {
+            using (UdpClient udp = new UdpClient(device))
+            {
+                IPEndPoint from = null;
+                app.Do(() => Form2.value = 1);
+                app.Get(() => new queryFacility2(app.Form2, app.Form1, app.Form1.socketTest, device)).sendMethodAndRecSimple();
+                Assert.Equal(App.Frame(0xff), udp.Receive(ref from));
+
+                var read = app.Get(() => new readSystemInfoCONCMDNewForm(app.Form5, app.Form1, app.Form1.socketTest, device));
+                read.disposeCorrectData(Block(1, 256));
+                byte[] frame = udp.Receive(ref from);
+                Assert.Equal(0x0801F500, Address(frame));
+                Assert.Equal(new byte[] { 0x23, frame.Take(8).Skip(1).Aggregate((x, y) => (byte)(x ^ y)) }, new[] { frame[0], frame[8] });
+
+                var info = app.Get(() => new readDeviceInfoCONCMD(app.Form2, app.Form1, app.Form1.socketTest, device));
+                for (byte step = 1; step <= 3; step++)
+                    info.disposeCorrectData(Block(step, 256));
+                Assert.Equal(Block(1, 256).Concat(Block(2, 256)).Concat(Block(3, 88)), info.StepsRecArray);
+            }
+        }
+
+        [Fact]
         public void ABadBlockShowsDataAbnormalAndStartsOverFromTheFirstBlock()
         {
             using (UdpClient udp = new UdpClient(device))
