@@ -52,11 +52,11 @@ namespace SamePort
                 MenuStrip menu = (MenuStrip)control;
                 if (menu.Items.Count > 0)
                 {
-                    // Each item is cast to ToolStripMenuItem. A separator or other item type
-                    // throws InvalidCastException.
-                    foreach (ToolStripMenuItem item in menu.Items)
+                    // Only menu items are relocalized; a separator or other item type is passed
+                    // as null and skipped.
+                    foreach (ToolStripItem item in menu.Items)
                     {
-                        Loading(item, resources);
+                        Loading(item as ToolStripMenuItem, resources);
                     }
                 }
             }
@@ -112,9 +112,9 @@ namespace SamePort
                 ToolStripMenuItem menu = item;
                 if (menu.DropDownItems.Count > 0)
                 {
-                    foreach (ToolStripMenuItem itm in menu.DropDownItems)
+                    foreach (ToolStripItem itm in menu.DropDownItems)
                     {
-                        Loading(itm, resources);
+                        Loading(itm as ToolStripMenuItem, resources);
                     }
                 }
             }
