@@ -102,9 +102,9 @@ namespace SamePort
             {
 
 
-                // The last block copies only the remainder, so StepsRecArray ends exactly at the
+                // The last block copies only what is left, so StepsRecArray ends exactly at the
                 // AlarmRECORDArray size.
-                Array.Copy(arr, 0, StepsRecArray,256*this.currentSendStep,  Marshal.SizeOf(typeof(AlarmRECORDArray)) % 256);
+                Array.Copy(arr, 0, StepsRecArray,256*this.currentSendStep,  Marshal.SizeOf(typeof(AlarmRECORDArray)) - 256 * this.currentSendStep);
             }
             else
             {

@@ -103,10 +103,10 @@ namespace SamePort
             {
 
 
-                // The final block holds only the remainder of the SysInfo size; a full 256-byte
-                // copy would overrun StepsRecArray. With 600 bytes, step 2 copies 88 bytes at
-                // offset 512.
-                Array.Copy(arr, 0, StepsRecArray, 256 * this.currentSendStep, Marshal.SizeOf(typeof(SysInfo)) % 256);
+                // The final block holds only what is left of the SysInfo size (a full block when
+                // the size is a multiple of 256); a full 256-byte copy would overrun StepsRecArray.
+                // With 600 bytes, step 2 copies 88 bytes at offset 512.
+                Array.Copy(arr, 0, StepsRecArray, 256 * this.currentSendStep, Marshal.SizeOf(typeof(SysInfo)) - 256 * this.currentSendStep);
             }
             else
             {

@@ -77,10 +77,10 @@ namespace SamePort
         {
 
 
-            // The final block carries only the remainder of the SysInfo size.
+            // The final block carries only what is left of the SysInfo size.
             if (this.currentSendStep == this.totalSendStep - 1)
             {
-                Array.Copy(this.StepsSendArray,256*stepp, sendArray, (int)cmdid.data, Marshal.SizeOf(typeof(SysInfo)) % 256);
+                Array.Copy(this.StepsSendArray,256*stepp, sendArray, (int)cmdid.data, Marshal.SizeOf(typeof(SysInfo)) - 256 * stepp);
             }
             else
             {
