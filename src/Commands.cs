@@ -54,7 +54,7 @@ namespace SamePort
             this.testp = testp;
             this.broadcastIpEndPointp = broadcastIpEndPointp;
 
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
 
             //需要显示才需要用到这个类
             comReceiveDataEvent += fmp.ComReceiveDataEvent;
@@ -78,7 +78,7 @@ namespace SamePort
             this.broadcastIpEndPointp = broadcastIpEndPointp;
 
 
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
 
             //需要显示才需要用到这个类
             comReceiveDataEvent += fmp.ComReceiveDataEvent;
@@ -108,7 +108,7 @@ namespace SamePort
             this.testp = testp;
             this.broadcastIpEndPointp = broadcastIpEndPointp;
 
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
             fmpthis = fmp;
 
             if (Form1.strLanSelect == "中")  //中进行的指令
@@ -181,7 +181,7 @@ namespace SamePort
         {
             this.testp = testp;
             this.broadcastIpEndPointp = broadcastIpEndPointp;
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
             fmpthis = fmp;
         }
         public override void disposeSendArray()
@@ -235,7 +235,7 @@ namespace SamePort
         {
             this.testp = testp;
             this.broadcastIpEndPointp = broadcastIpEndPointp;
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
             fmpthis = fmp;
             sendValidFlag_noRequire = true;
             // Replaces any endpoint handler registered earlier.
@@ -287,7 +287,7 @@ namespace SamePort
 
         public byte[] StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
 
-        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+        public event SerialPortEventHandler comReceiveDataContinuousEvent = null;
 
         public readDeviceInfoCONCMD(Form2 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
         {
@@ -302,10 +302,10 @@ namespace SamePort
             if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
                 totalSendStep++;
 
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
 
             //需要显示才需要用到这个类
-            comReceiveDataContiousEvent += fmp.ComReceiveDataEvent;
+            comReceiveDataContinuousEvent += fmp.ComReceiveDataEvent;
         }
 
 
@@ -351,11 +351,11 @@ namespace SamePort
                 if (currentSendStep == totalSendStep)
                 {
 
-                    SerialPortEventArgs comReceiveDataContiousP = new SerialPortEventArgs();
-                    comReceiveDataContiousP.receivedBytes = StepsRecArray;
-                    if (comReceiveDataContiousEvent != null)
+                    SerialPortEventArgs comReceiveDataContinuousP = new SerialPortEventArgs();
+                    comReceiveDataContinuousP.receivedBytes = StepsRecArray;
+                    if (comReceiveDataContinuousEvent != null)
                     {
-                        comReceiveDataContiousEvent(this, comReceiveDataContiousP);
+                        comReceiveDataContinuousEvent(this, comReceiveDataContinuousP);
                     }
                 }
                 else
@@ -396,7 +396,7 @@ namespace SamePort
             testp.SendData(temp1, broadcastIpEndPointp);
         }
 
-        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+        public event SerialPortEventHandler comReceiveDataContinuousEvent = null;
 
         public abCommandContinue(Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
         {
@@ -407,7 +407,7 @@ namespace SamePort
             // ignored.
             currentSendStep = 0;
 
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
         }
 
         public override void disposeCorrectData(byte[] arr)
@@ -422,11 +422,11 @@ namespace SamePort
                 currentSendStep++;
                 if (currentSendStep == totalSendStep)
                 {
-                    SerialPortEventArgs comReceiveDataContiousP = new SerialPortEventArgs();
-                    comReceiveDataContiousP.receivedBytes = StepsRecArray;
-                    if (comReceiveDataContiousEvent != null)
+                    SerialPortEventArgs comReceiveDataContinuousP = new SerialPortEventArgs();
+                    comReceiveDataContinuousP.receivedBytes = StepsRecArray;
+                    if (comReceiveDataContinuousEvent != null)
                     {
-                        comReceiveDataContiousEvent(this, comReceiveDataContiousP);
+                        comReceiveDataContinuousEvent(this, comReceiveDataContinuousP);
                     }
                 }
                 else
@@ -487,7 +487,7 @@ namespace SamePort
 
             currentSendStep = 0;
 
-            StatusRetEvent += fmp1.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent += fmp1.OnStatusRet;  //调用状态回传函数
         }
 
         public override void disposeCorrectData(byte[] arr)
@@ -533,7 +533,7 @@ namespace SamePort
         public readDeviceInfoCONCMDNew(Form2 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
             :base(fmp1, testp, broadcastIpEndPointp)
         {
-            comReceiveDataContiousEvent += fmp.ComReceiveDataEvent;
+            comReceiveDataContinuousEvent += fmp.ComReceiveDataEvent;
             StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
             totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
             if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
@@ -563,7 +563,7 @@ namespace SamePort
         public readDeviceInfoCONCMDNewForm(Form5 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
             :base(fmp1, testp, broadcastIpEndPointp)
         {
-            comReceiveDataContiousEvent += fmp.f2.ComReceiveDataEvent;
+            comReceiveDataContinuousEvent += fmp.f2.ComReceiveDataEvent;
             StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
             totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;
             if (Marshal.SizeOf(typeof(SysInfo)) % 256 != 0)
@@ -590,7 +590,7 @@ namespace SamePort
         public readSystemInfoCONCMDNewForm(Form5 fmp, Form1 fmp1, SocketTest testp, IPEndPoint broadcastIpEndPointp)
             : base(fmp1, testp, broadcastIpEndPointp)
         {
-            comReceiveDataContiousEvent += fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo;
+            comReceiveDataContinuousEvent += fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo;
             // Buffer and step count follow the SysInfo size: ceil(size/256) blocks of 256 bytes.
             StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
             totalSendStep = Marshal.SizeOf(typeof(SysInfo)) / 256;

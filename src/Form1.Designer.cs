@@ -16,7 +16,7 @@ namespace SamePort
         private void InitializeComponent()
         {
             this.label1 = new System.Windows.Forms.Label();
-            this.txtLocateIP1 = new System.Windows.Forms.TextBox();
+            this.txtLocalIP = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.tbxlocalPort = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
@@ -39,12 +39,12 @@ namespace SamePort
             this.label1.Name = "label1";
             this.label1.Text = "本机IP";
             // 
-            // txtLocateIP1
+            // txtLocalIP
             // 
-            this.txtLocateIP1.Location = new System.Drawing.Point(80, 12);
-            this.txtLocateIP1.Name = "txtLocateIP1";
-            this.txtLocateIP1.Size = new System.Drawing.Size(120, 21);
-            this.txtLocateIP1.Text = "0.0.0.0";
+            this.txtLocalIP.Location = new System.Drawing.Point(80, 12);
+            this.txtLocalIP.Name = "txtLocalIP";
+            this.txtLocalIP.Size = new System.Drawing.Size(120, 21);
+            this.txtLocalIP.Text = "0.0.0.0";
             // 
             // label2
             // 
@@ -139,7 +139,7 @@ namespace SamePort
             // 
             this.ClientSize = new System.Drawing.Size(475, 395);
             this.Controls.Add(this.label1);
-            this.Controls.Add(this.txtLocateIP1);
+            this.Controls.Add(this.txtLocalIP);
             this.Controls.Add(this.label2);
             this.Controls.Add(this.tbxlocalPort);
             this.Controls.Add(this.label3);
@@ -161,7 +161,7 @@ namespace SamePort
             this.PerformLayout();
         }
 
-        public System.Windows.Forms.TextBox txtLocateIP1;
+        public System.Windows.Forms.TextBox txtLocalIP;
         public System.Windows.Forms.TextBox tbxlocalPort;
         public System.Windows.Forms.RichTextBox txtRecvMssg;
         private System.Windows.Forms.TextBox txtBroadcastIP;

@@ -14,7 +14,7 @@ namespace SamePort
     /// </summary>
     public partial class Form1 : Form
     {
-        public static Form1 frm2;  //唯一的通讯窗口，SocketTest和各命令类通过它取得本机IP、端口
+        public static Form1 frm1;  //唯一的通讯窗口，SocketTest和各命令类通过它取得本机IP、端口
         public static string strLanSelect = "中";  //"中"或"英"
 
         public SocketTest socketTest;
@@ -24,7 +24,7 @@ namespace SamePort
         public Form1()
         {
             InitializeComponent();
-            frm2 = this;
+            frm1 = this;
             txtBroadcastIP.Text = Properties.Settings.Default.BroadcastAddress;
         }
 
@@ -37,21 +37,21 @@ namespace SamePort
             f2 = new Form2();
             f5 = new Form5();
             f5.f2 = f2;
-            f2._bbb += Form2_bbb;
-            f2._bbb_SelectGridIP += Form2_bbb_SelectGridIP;
+            f2.refreshEvent += Form2_refreshEvent;
+            f2.selectGridIPEvent += Form2_selectGridIPEvent;
             f2.Show();
-            Form2_bbb(null, null);
+            Form2_refreshEvent(null, null);
         }
 
         //刷新：向广播地址查询设备
-        private void Form2_bbb(object sender, EventArgs e)
+        private void Form2_refreshEvent(object sender, EventArgs e)
         {
             IPEndPoint broadcastIpEndPoint = new IPEndPoint(IPAddress.Parse(txtBroadcastIP.Text), int.Parse(tbxDevicePort.Text));
             new CMDsQueryFacilityBroadcast(f2, this, socketTest, broadcastIpEndPoint).sendMethodAndRecSimple();
         }
 
         //选中设备：IP、名称、型号、版本
-        private void Form2_bbb_SelectGridIP(object ip, object name, object model, object version)
+        private void Form2_selectGridIPEvent(object ip, object name, object model, object version)
         {
             f5.ShowDevice(Convert.ToString(ip), Convert.ToString(name), Convert.ToString(model), Convert.ToString(version), int.Parse(tbxDevicePort.Text));
         }
@@ -73,12 +73,12 @@ namespace SamePort
             return true;
         }
 
-        public void OnStatusRetNS(string str)
+        public void OnStatusRet(string str)
         {
-            if (InvokeOnUi(this, new Action<string>(OnStatusRetNS), str))
+            if (InvokeOnUi(this, new Action<string>(OnStatusRet), str))
                 return;
             lblStatus.Text = str;
-            f2.OnStatusRetNSStrc(str);
+            f2.OnStatusRet(str);
         }
 
         private void ShowSendData(byte[] data)
@@ -92,7 +92,7 @@ namespace SamePort
         private void btnReconnect_Click(object sender, EventArgs e)
         {
             socketTest.Close();
-            socketTest.Test();
+            socketTest.Reconnect();
             socketTest.StartReceive();
         }
 
@@ -110,7 +110,7 @@ namespace SamePort
     {
         public IPEndPoint _local;
         private Socket _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
-        private IPAddress localIp = IPAddress.Parse(Form1.frm2.txtLocateIP1.Text);
+        private IPAddress localIp = IPAddress.Parse(Form1.frm1.txtLocalIP.Text);
         private Thread _receiveThread = null;
 
         delegate void ShowMessageDelegate(RichTextBox txtbox, string message);
@@ -124,21 +124,21 @@ namespace SamePort
             // Test relies on when it rebinds.
             _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _socket.EnableBroadcast = true;  //设备查找发送到广播地址
-            _local = new IPEndPoint(IPAddress.Parse(Form1.frm2.txtLocateIP1.Text), int.Parse(Form1.frm2.tbxlocalPort.Text));  //主机ip
+            _local = new IPEndPoint(IPAddress.Parse(Form1.frm1.txtLocalIP.Text), int.Parse(Form1.frm1.tbxlocalPort.Text));  //主机ip
             _socket.Bind(_local);
         }
         /// <summary>
         /// Replaces the socket with a fresh one on the same local endpoint, for reconnecting; the
         /// old socket is closed first.
         /// </summary>
-        public void Test()  //在SocketTest(){}外
+        public void Reconnect()  //在SocketTest(){}外
         {
             _socket.Close();  //释放旧套接字及其端口
             //重新定义套接字用于重连接
             _socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
             _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _socket.EnableBroadcast = true;  //设备查找发送到广播地址
-            _local = new IPEndPoint(IPAddress.Parse(Form1.frm2.txtLocateIP1.Text), int.Parse(Form1.frm2.tbxlocalPort.Text));  //主机ip
+            _local = new IPEndPoint(IPAddress.Parse(Form1.frm1.txtLocalIP.Text), int.Parse(Form1.frm1.tbxlocalPort.Text));  //主机ip
             _socket.Bind(_local);
         }
 
@@ -271,7 +271,7 @@ namespace SamePort
                 // Byte values as decimal text, e.g. {0x23, 0x01} gives "35 1".
                 string whatReceive = string.Join(" ", msg);
                 //完成设备连接
-                if (len1 > 30 && Form2.value == 0) //Form2.value == 0进入设备查找时
+                if (len1 > 30 && Form2.refreshCount == 0) //Form2.refreshCount == 0进入设备查找时
                 {
                     // Device name is the 8 characters starting at the first 'R', the serial the 5
                     // after that; the check below keeps both substrings within the received bytes.
@@ -284,11 +284,11 @@ namespace SamePort
                         SocketTest.deviceSerial = deviceSerial;
                     }
                 }
-                else if (len1 > 30 && Form2.value > 2) // 非设备查找和设备联机状态时
+                else if (len1 > 30 && Form2.refreshCount > 2) // 非设备查找和设备联机状态时
                 {
-                    // Shown only when Form2.value is above 2; values 1 and 2 show nothing here.
-                    ShowMessage(Form1.frm2.txtRecvMssg, string.Format("收到消息：客户机IP--{0}，，端口--{1}", remotep.Address.ToString(), remotep.Port.ToString()));
-                    ShowMessage(Form1.frm2.txtRecvMssg, string.Format("消息内容：{0}", whatReceive));
+                    // Shown only when Form2.refreshCount is above 2; counts 1 and 2 show nothing here.
+                    ShowMessage(Form1.frm1.txtRecvMssg, string.Format("收到消息：客户机IP--{0}，，端口--{1}", remotep.Address.ToString(), remotep.Port.ToString()));
+                    ShowMessage(Form1.frm1.txtRecvMssg, string.Format("消息内容：{0}", whatReceive));
                 }
                 //回传的端口保存到下拉组合框
                 if (!CompareAddStr(existIPnames, remotep.Address.ToString())) //存在false，不存在true
@@ -399,10 +399,10 @@ namespace SamePort
             Array.Copy(sendArray, temp1, sendLen);
             string tempstr = string.Join(" ", temp1);
             // Replaces the shared receive handler, so replies now go to this command.
-            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             // Removed first, so repeated sends still show each status once.
-            StatusRetEvent -= fmp.OnStatusRetNS;
-            StatusRetEvent += fmp.OnStatusRetNS;  //调用状态回传函数
+            StatusRetEvent -= fmp.OnStatusRet;
+            StatusRetEvent += fmp.OnStatusRet;  //调用状态回传函数
             testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
         }
 
@@ -415,9 +415,9 @@ namespace SamePort
             Array.Copy(sendArray, temp1, sendLen);
             string tempstr = string.Join(" ", temp1);
 
-            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
-            StatusRetEvent -= fmp.OnStatusRetNS;
-            StatusRetEvent += fmp.OnStatusRetNS;  //调用状态回传函数
+            testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
+            StatusRetEvent -= fmp.OnStatusRet;
+            StatusRetEvent += fmp.OnStatusRet;  //调用状态回传函数
             testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
         }
         public void sendMethodAndRec5(SocketTest testp, IPEndPoint broadcastIpEndPointp, Form2 fmp)
@@ -428,7 +428,7 @@ namespace SamePort
             Array.Copy(sendArray, temp1, sendLen);
             string tempstr = string.Join(" ", temp1);
 
-            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
         }
 
@@ -473,14 +473,14 @@ namespace SamePort
             byte[] temp1 = new byte[sendLen];
             Array.Copy(sendArray, temp1, sendLen);
 
-            testp.Register(examineArrayOrDisposeS);  //根据状态允许接收非空数据包
+            testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             // Register comes before the flag and the send, so a reply cannot arrive before its
             // handler is in place.
             sendValidFlag = true;
 
-            // No frame is sent while Form2.value is 0, though the handler is still registered and
+            // No frame is sent while Form2.refreshCount is 0, though the handler is still registered and
             // the flag set.
-            if (Form2.value == 0)
+            if (Form2.refreshCount == 0)
             {
             }
             else
@@ -490,7 +490,7 @@ namespace SamePort
         }
 
         //封包的有效性问题
-        public void examineArrayOrDisposeS(byte[] arr)  //变长数组的遍历
+        public void examineArrayOrDispose(byte[] arr)  //变长数组的遍历
         {
             //这个时候需要确定是与需要判断的数据包相同，区分有效条件；
             if (sendValidFlag || sendValidFlag_noRequire) //该变量为了发送者和非发送者分类

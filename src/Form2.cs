@@ -27,7 +27,7 @@ namespace SamePort
         /// model and version go to _ipStr, _model and _version. Form2_Load and the Enter column
         /// reset it to 0; button1 and direct connect raise it.
         /// </summary>
-        public static int value = 0;
+        public static int refreshCount = 0;
 
         public static string ipStr = "";
 
@@ -36,9 +36,9 @@ namespace SamePort
         public static string deviceSerial = "";
 
 
-        public delegate void SelectGridIPEventHandler(object endpstr, object portstr1, object portstr2, object portstr3);
+        public delegate void SelectGridIPEventHandler(object ip, object name, object model, object version);
 
-        public event SelectGridIPEventHandler _bbb_SelectGridIP;
+        public event SelectGridIPEventHandler selectGridIPEvent;
 
 
 
@@ -73,7 +73,7 @@ namespace SamePort
 
             // Form5.sendValue is static, so this handler stays attached for the life of the
             // process.
-            Form5.sendValue += ActvieDirectConnect;
+            Form5.sendValue += ActiveDirectConnect;
 
         }
 
@@ -96,7 +96,7 @@ namespace SamePort
             }
             else
             { 
-                if (value < 1)
+                if (refreshCount < 1)
                 {
                     _ipStr = ps;
                     // "" counts as empty in retSpaceRow, so every IP received in this mode
@@ -171,7 +171,7 @@ namespace SamePort
                                 byte[] realName = new byte[realNameLength];
                                 Array.Copy(myStruct.DeviceName, realName, realNameLength);
 
-                                if (value >= 1)
+                                if (refreshCount >= 1)
                                 {
                                     // Encoding.Default is the machine's ANSI code page, so
                                     // non-ASCII names decode according to the system locale.
@@ -183,7 +183,7 @@ namespace SamePort
                                 }
                             }
 
-                            if (value >= 1)
+                            if (refreshCount >= 1)
                             {
                                 // Model and version are decoded in full, including any zero
                                 // padding.
@@ -291,8 +291,8 @@ namespace SamePort
         }
 
 
-        public event EventHandler _bbb;
-        public void OnStatusRetNSStrc(String str)
+        public event EventHandler refreshEvent;
+        public void OnStatusRet(String str)
         {
             this.label1.Text = str;
         }
@@ -307,8 +307,8 @@ namespace SamePort
         private void button1_Click(object sender, EventArgs e)
         {
             //刷新界面
-            value++;
-            // Clears every column except the last (the Enter button), then raises _bbb.
+            refreshCount++;
+            // Clears every column except the last (the Enter button), then raises refreshEvent.
             for (int i = 0; i < this.dataGridView1.RowCount; i++)
             {
                 for (int j = 0; j < this.dataGridView1.ColumnCount - 1; j++)
@@ -317,36 +317,36 @@ namespace SamePort
                 }
             }
 
-            if (this._bbb != null)
+            if (this.refreshEvent != null)
             {
-                this._bbb(null, null);
+                this.refreshEvent(null, null);
             }
         }
 
 
         //进入直连界面，激活信号
-        void ActvieDirectConnect(bool Active)
+        void ActiveDirectConnect(bool Active)
         {
             //刷新界面
-            if (this._bbb != null)
+            if (this.refreshEvent != null)
             {
-                this._bbb(null, null);
+                this.refreshEvent(null, null);
             }
 
             // After a refresh, row 0's model and version are passed. On first entry, SocketTest's
-            // name and serial are passed and value is raised.
-            if (value >= 1)
+            // name and serial are passed and refreshCount is raised.
+            if (refreshCount >= 1)
             {
-                _bbb_SelectGridIP(_ipStr, "", dataGridView1.Rows[0].Cells[2].Value, dataGridView1.Rows[0].Cells[3].Value);
+                selectGridIPEvent(_ipStr, "", dataGridView1.Rows[0].Cells[2].Value, dataGridView1.Rows[0].Cells[3].Value);
             }
-            else if (value < 1)
+            else if (refreshCount < 1)
             {
                 // Blocks the calling thread for 500 ms before reading SocketTest.deviceName and
                 // deviceSerial.
                 Thread.Sleep(500);
-                _bbb_SelectGridIP(_ipStr, "", SocketTest.deviceName, SocketTest.deviceSerial);
+                selectGridIPEvent(_ipStr, "", SocketTest.deviceName, SocketTest.deviceSerial);
 
-                value++;
+                refreshCount++;
             }
         }
 
@@ -384,13 +384,13 @@ namespace SamePort
                 else
                 {
                     // The form hides and passes the row only when a handler is attached.
-                    if (this._bbb_SelectGridIP!= null)
+                    if (this.selectGridIPEvent!= null)
                     {
                         this.Hide();
                         // A blank first-discovery row keeps the remembered device's IP for direct connect.
                         if (dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() != "")
                             _ipStr = dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
-                        _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value, this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
+                        selectGridIPEvent(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value, this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
                     }
                 }
             }
@@ -405,7 +405,7 @@ namespace SamePort
             MultiLanguage.LoadLanguage(this, typeof(Form2));
 
             // Every load starts in the mode where found devices are not shown.
-            value = 0;
+            refreshCount = 0;
         }
 
         private void Form2_FormClosed(object sender, FormClosedEventArgs e)
@@ -417,13 +417,13 @@ namespace SamePort
 
         private void button2_Click(object sender, EventArgs e)
         {
-            if (Form1.frm2.Visible)
+            if (Form1.frm1.Visible)
             {
-                Form1.frm2.Hide();
+                Form1.frm1.Hide();
             }
             else
             {
-                Form1.frm2.Show();
+                Form1.frm1.Show();
             }
 
         }
@@ -457,15 +457,15 @@ namespace SamePort
                 {
 
 
-                    if (this._bbb_SelectGridIP != null)
+                    if (this.selectGridIPEvent != null)
                     {
                         this.Hide();
 
                         // Opening a device this way returns to first-discovery mode.
-                        value =0;
+                        refreshCount =0;
 
                         //直接打开实时监控界面
-                        _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, "", "","");
+                        selectGridIPEvent(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, "", "","");
 
 
 
@@ -482,7 +482,7 @@ namespace SamePort
                     _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
                 // With device info shown, the row's IP, name, model and version are passed.
-                _bbb_SelectGridIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value,   this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
+                selectGridIPEvent(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value,   this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
                 this.Hide();
             
 

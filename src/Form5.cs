@@ -128,31 +128,31 @@ namespace SamePort
         private void btnPassword_Click(object sender, EventArgs e)
         {
             if (DeviceChosen())
-                new CMDsAuthentification(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+                new CMDsAuthentification(this, Form1.frm1, Form1.frm1.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnQuery_Click(object sender, EventArgs e)
         {
             if (DeviceChosen())
-                new CMDsQueryFacility(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+                new CMDsQueryFacility(this, Form1.frm1, Form1.frm1.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnReadSys_Click(object sender, EventArgs e)
         {
             if (DeviceChosen())
-                new readSystemInfoCONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+                new readSystemInfoCONCMDNewFormRAW(this, Form1.frm1, Form1.frm1.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnWriteSys_Click(object sender, EventArgs e)
         {
             if (DeviceChosen())
-                new writeSystemInfoCONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+                new writeSystemInfoCONCMDNewFormRAW(this, Form1.frm1, Form1.frm1.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnReadAlarm_Click(object sender, EventArgs e)
         {
             if (DeviceChosen())
-                new readAlarmRecord_CONCMDNewFormRAW(this, Form1.frm2, Form1.frm2.socketTest, deviceEndPoint).sendMethodAndRecSimple();
+                new readAlarmRecord_CONCMDNewFormRAW(this, Form1.frm1, Form1.frm1.socketTest, deviceEndPoint).sendMethodAndRecSimple();
         }
 
         private void btnDirect_Click(object sender, EventArgs e)

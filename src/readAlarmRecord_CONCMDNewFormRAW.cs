@@ -12,13 +12,13 @@ namespace SamePort
     {
         public byte[] StepsRecArray ;
 
-        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+        public event SerialPortEventHandler comReceiveDataContinuousEvent = null;
 
         public readAlarmRecord_CONCMDNewFormRAW(Form5 fmp, Form1 fmp1, SocketTest testp, System.Net.IPEndPoint broadcastIpEndPointp)
             : base(fmp1, testp, broadcastIpEndPointp)
         {
 
-            this.comReceiveDataContiousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readAlarmRecord);
+            this.comReceiveDataContinuousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readAlarmRecord);
             StepsRecArray = new byte[Marshal.SizeOf(typeof(AlarmRECORDArray))];
 
             // Rounded-up block count, as in the system-settings read. A 1000-byte image takes 4
@@ -88,9 +88,9 @@ namespace SamePort
 
 
 
-            if (this.comReceiveDataContiousEvent != null)
+            if (this.comReceiveDataContinuousEvent != null)
             {
-                this.comReceiveDataContiousEvent(this, e);
+                this.comReceiveDataContinuousEvent(this, e);
             }
         }
 

@@ -15,13 +15,13 @@ namespace SamePort
     {
         public byte[] StepsRecArray ;
 
-        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+        public event SerialPortEventHandler comReceiveDataContinuousEvent = null;
 
         public readSystemInfoCONCMDNewFormRAW(Form5 fmp, Form1 fmp1, SocketTest testp, System.Net.IPEndPoint broadcastIpEndPointp)
             : base(fmp1, testp, broadcastIpEndPointp)
         {
 
-            this.comReceiveDataContiousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo);
+            this.comReceiveDataContinuousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo);
             StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
 
             // Step count is the block count rounded up. For example, a 600-byte SysInfo gives 2
@@ -89,9 +89,9 @@ namespace SamePort
 
 
 
-            if (this.comReceiveDataContiousEvent != null)
+            if (this.comReceiveDataContinuousEvent != null)
             {
-                this.comReceiveDataContiousEvent(this, e);
+                this.comReceiveDataContinuousEvent(this, e);
             }
         }
 

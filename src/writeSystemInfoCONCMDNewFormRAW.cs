@@ -14,7 +14,7 @@ namespace SamePort
 
 
 
-        public event SerialPortEventHandler comReceiveDataContiousEvent = null;
+        public event SerialPortEventHandler comReceiveDataContinuousEvent = null;
 
 
 

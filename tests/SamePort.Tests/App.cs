@@ -61,18 +61,18 @@ namespace SamePort.Tests
         }
 
         /// <summary>
-        /// The state the start leaves: an empty list, Form2_Load's value 0 and Form1's refresh
+        /// The state the start leaves: an empty list, Form2_Load's refreshCount 0 and Form1's refresh
         /// handler run once, so announcing devices are remembered.
         /// </summary>
         public void AsAtStart()
         {
             Do(() =>
             {
-                Form2.value = 0;
+                Form2.refreshCount = 0;
                 foreach (DataGridViewRow row in Grid.Rows)
                     for (int c = 0; c < 4; c++)
                         row.Cells[c].Value = null;
-                typeof(Form1).GetMethod("Form2_bbb", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form1, new object[] { null, null });
+                typeof(Form1).GetMethod("Form2_refreshEvent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form1, new object[] { null, null });
             });
         }
 

@@ -84,7 +84,7 @@ namespace SamePort.Tests
                 FieldInfo sendValue = typeof(Form5).GetField("sendValue", BindingFlags.NonPublic | BindingFlags.Static);
                 app.Do(() =>
                 {
-                    sendValue.SetValue(null, Delegate.Remove((Delegate)sendValue.GetValue(null), Delegate.CreateDelegate(typeof(Action<bool>), next, "ActvieDirectConnect")));
+                    sendValue.SetValue(null, Delegate.Remove((Delegate)sendValue.GetValue(null), Delegate.CreateDelegate(typeof(Action<bool>), next, "ActiveDirectConnect")));
                     next.Dispose();
                 });
                 Choose(0);

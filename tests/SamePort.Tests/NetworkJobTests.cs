@@ -18,7 +18,7 @@ namespace SamePort.Tests
         [Fact]
         public void StartBringsUpForm2AndABoundReceivingSocketThatOnlyRemembersAnnouncements()
         {
-            Assert.Same(app.Form1, Form1.frm2);
+            Assert.Same(app.Form1, Form1.frm1);
             Assert.Equal(app.Text(app.Form1, "tbxlocalPort"), app.Form1.socketTest._local.Port.ToString());
             Assert.True(app.Get(() => app.Form2.Visible));
 

@@ -75,25 +75,25 @@ namespace SamePort.Tests
             probe.StatusRetEvent += s => status = s;
             byte[] reply = App.Frame(0x83, 5, 6, 7);
 
-            probe.examineArrayOrDisposeS(reply);
+            probe.examineArrayOrDispose(reply);
             Assert.Null(status);
             probe.Sent();
-            probe.examineArrayOrDisposeS(reply);
+            probe.examineArrayOrDispose(reply);
             Assert.Equal(new byte[] { 5, 6, 7 }, probe.Payload);
             Assert.Equal("有正确的返回数据", status);
             probe.Payload = null;
-            probe.examineArrayOrDisposeS(reply);
+            probe.examineArrayOrDispose(reply);
             Assert.Null(probe.Payload);
 
             probe.Sent();
-            probe.examineArrayOrDisposeS(reply.Take(11).ToArray());
+            probe.examineArrayOrDispose(reply.Take(11).ToArray());
             Assert.Equal("长度不对", status);
-            probe.examineArrayOrDisposeS(reply);
+            probe.examineArrayOrDispose(reply);
             Assert.Null(probe.Payload);
 
             probe.sendValidFlag_noRequire = true;
-            probe.examineArrayOrDisposeS(reply);
-            probe.examineArrayOrDisposeS(App.Frame(0x83, 8));
+            probe.examineArrayOrDispose(reply);
+            probe.examineArrayOrDispose(App.Frame(0x83, 8));
             Assert.Equal(new byte[] { 8 }, probe.Payload);
         }
 
@@ -131,7 +131,7 @@ namespace SamePort.Tests
             using (UdpClient udp = new UdpClient(device))
             {
                 IPEndPoint from = null;
-                app.Do(() => Form2.value = 1);
+                app.Do(() => Form2.refreshCount = 1);
                 byte[] image = app.Get(() => app.Form5.returnSystemInfoArray());
                 var write = app.Get(() => new writeSystemInfoCONCMDNewFormRAW(app.Form5, app.Form1, app.Form1.socketTest, device));
                 app.Do(() => write.sendMethodAndRecSimple());
@@ -142,9 +142,9 @@ namespace SamePort.Tests
                     Assert.Equal(0x0801F400 + 256 * step, Address(frame));
                     Assert.Equal(image.Skip(256 * step).Take(256), frame.Skip(8).Take(image.Length - 256 * step > 256 ? 256 : 88));
                     if (step < 2)
-                        write.examineArrayOrDisposeS(App.Frame(0x82, 1));
+                        write.examineArrayOrDispose(App.Frame(0x82, 1));
                 }
-                app.Post(() => write.examineArrayOrDisposeS(App.Frame(0x82, 1)));
+                app.Post(() => write.examineArrayOrDispose(App.Frame(0x82, 1)));
                 Assert.Equal("写入完成 !", app.TakeMessage());
             }
         }
@@ -155,7 +155,7 @@ namespace SamePort.Tests
             using (UdpClient udp = new UdpClient(device))
             {
                 IPEndPoint from = null;
-                app.Do(() => Form2.value = 1);
+                app.Do(() => Form2.refreshCount = 1);
                 app.Get(() => new queryFacility2(app.Form2, app.Form1, app.Form1.socketTest, device)).sendMethodAndRecSimple();
                 Assert.Equal(App.Frame(0xff), udp.Receive(ref from));
 
