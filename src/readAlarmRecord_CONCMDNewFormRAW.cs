@@ -18,7 +18,7 @@ namespace SamePort
             : base(fmp1, testp, broadcastIpEndPointp)
         {
 
-            this.comReceiveDataContinuousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readAlarmRecord);
+            this.comReceiveDataContinuousEvent += fmp.ComDataEvent_formDisposeDeviceInfo_readAlarmRecord;
             StepsRecArray = new byte[Marshal.SizeOf(typeof(AlarmRECORDArray))];
 
             // Rounded-up block count, as in the system-settings read. A 1000-byte image takes 4
@@ -37,8 +37,8 @@ namespace SamePort
                 this.className = "Read Alarm Record";
             }
 
-            this.transmitEvent += new StatusRetHandler(fmp.OnClassNameShow);
-            this.ShowStepEvent += new ShowStepHandler(fmp.OnStepShow);
+            this.transmitEvent += fmp.OnClassNameShow;
+            this.ShowStepEvent += fmp.OnStepShow;
             fmp.OnStepShow(this.currentSendStep + 1, this.totalSendStep);
         }
 
@@ -47,33 +47,33 @@ namespace SamePort
 
         public override void disposeSendArray()
         {
-            sendArray[(int)cmdid.cmd] = (byte)0x83;
-            uint tempadd = (uint)0x0801E400;
+            sendArray[cmdid.cmd] = 0x83;
+            uint addr = 0x0801E400;
             // Alarm records start 1024 bytes past this base, at 0x0801E800.
-            tempadd += 1024;
-            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
-            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
-            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
-            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
-            sendArray[(int)cmdid.len] = 0;
-            sendArray[(int)cmdid.len + 1] = 0;
+            addr += 1024;
+            sendArray[cmdid.add] = (byte)(addr >> 24);
+            sendArray[cmdid.add + 1] = (byte)(addr >> 16);
+            sendArray[cmdid.add + 2] = (byte)(addr >> 8);
+            sendArray[cmdid.add + 3] = (byte)addr;
+            sendArray[cmdid.len] = 0;
+            sendArray[cmdid.len + 1] = 0;
         }
 
 
 
         public override void disposeSendArray_continue(int stepp)
         {
-            sendArray[(int)cmdid.cmd] = (byte)0x83;
-            uint tempadd = (uint)0x0801E400;
-            tempadd += 1024;
+            sendArray[cmdid.cmd] = 0x83;
+            uint addr = 0x0801E400;
+            addr += 1024;
             // Step 3 reads from 0x0801E800 + 768 = 0x0801EB00.
-            tempadd += (uint)(stepp*256);
-            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
-            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
-            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
-            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
-            sendArray[(int)cmdid.len] = 0;
-            sendArray[(int)cmdid.len + 1] = 0;
+            addr += (uint)(stepp*256);
+            sendArray[cmdid.add] = (byte)(addr >> 24);
+            sendArray[cmdid.add + 1] = (byte)(addr >> 16);
+            sendArray[cmdid.add + 2] = (byte)(addr >> 8);
+            sendArray[cmdid.add + 3] = (byte)addr;
+            sendArray[cmdid.len] = 0;
+            sendArray[cmdid.len + 1] = 0;
         }
 
         public override void Dispose_AfterSend(byte[] arr)

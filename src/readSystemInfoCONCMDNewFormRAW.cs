@@ -21,7 +21,7 @@ namespace SamePort
             : base(fmp1, testp, broadcastIpEndPointp)
         {
 
-            this.comReceiveDataContinuousEvent += new SerialPortEventHandler(fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo);
+            this.comReceiveDataContinuousEvent += fmp.ComDataEvent_formDisposeDeviceInfo_readSystemInfo;
             StepsRecArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
 
             // Step count is the block count rounded up. For example, a 600-byte SysInfo gives 2
@@ -42,8 +42,8 @@ namespace SamePort
             }
 
 
-            this.transmitEvent += new StatusRetHandler(fmp.OnClassNameShow);
-            this.ShowStepEvent += new ShowStepHandler(fmp.OnStepShow);
+            this.transmitEvent += fmp.OnClassNameShow;
+            this.ShowStepEvent += fmp.OnStepShow;
 
             // currentSendStep is zero-based, so 1 is added for the progress shown to the user.
             fmp.OnStepShow(this.currentSendStep + 1, this.totalSendStep);
@@ -54,31 +54,31 @@ namespace SamePort
 
         public override void disposeSendArray()
         {
-            sendArray[(int)cmdid.cmd] = (byte)0x83;
-            uint tempadd = (uint)0x0801F400;
+            sendArray[cmdid.cmd] = 0x83;
+            uint addr = 0x0801F400;
             // The address goes out most significant byte first.
-            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
-            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
-            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
-            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
-            sendArray[(int)cmdid.len] = 0;
-            sendArray[(int)cmdid.len + 1] = 0;
+            sendArray[cmdid.add] = (byte)(addr >> 24);
+            sendArray[cmdid.add + 1] = (byte)(addr >> 16);
+            sendArray[cmdid.add + 2] = (byte)(addr >> 8);
+            sendArray[cmdid.add + 3] = (byte)addr;
+            sendArray[cmdid.len] = 0;
+            sendArray[cmdid.len + 1] = 0;
         }
 
 
 
         public override void disposeSendArray_continue(int stepp)
         {
-            sendArray[(int)cmdid.cmd] = (byte)0x83;
-            uint tempadd = (uint)0x0801F400;
+            sendArray[cmdid.cmd] = 0x83;
+            uint addr = 0x0801F400;
             // Each step reads the next block. Step 2 targets 0x0801F400 + 512 = 0x0801F600.
-            tempadd += (uint)(stepp * 256);
-            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
-            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
-            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
-            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
-            sendArray[(int)cmdid.len] = 0;
-            sendArray[(int)cmdid.len + 1] = 0;
+            addr += (uint)(stepp * 256);
+            sendArray[cmdid.add] = (byte)(addr >> 24);
+            sendArray[cmdid.add + 1] = (byte)(addr >> 16);
+            sendArray[cmdid.add + 2] = (byte)(addr >> 8);
+            sendArray[cmdid.add + 3] = (byte)addr;
+            sendArray[cmdid.len] = 0;
+            sendArray[cmdid.len + 1] = 0;
         }
 
         public override void Dispose_AfterSend(byte[] arr)

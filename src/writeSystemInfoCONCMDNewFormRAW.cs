@@ -23,9 +23,8 @@ namespace SamePort
         {
 
 
-            StepsSendArray = new byte[Marshal.SizeOf(typeof(SysInfo))];
-            // The array from Form5 replaces the one allocated above. The block copies need it to
-            // be at least the SysInfo size; a shorter array makes Array.Copy throw.
+            // The block copies need the array from Form5 to be at least the SysInfo size; a
+            // shorter array makes Array.Copy throw.
             StepsSendArray = fmp.returnSystemInfoArray();
 
 
@@ -45,8 +44,8 @@ namespace SamePort
                 this.className = "Write Command";
             }
 
-            this.transmitEvent += new StatusRetHandler(fmp.OnClassNameShow);
-            this.ShowStepEvent += new ShowStepHandler(fmp.OnStepShow);
+            this.transmitEvent += fmp.OnClassNameShow;
+            this.ShowStepEvent += fmp.OnStepShow;
             fmp.OnStepShow(this.currentSendStep + 1, this.totalSendStep);
         }
 
@@ -56,19 +55,19 @@ namespace SamePort
         public override void disposeSendArray()
         {
             // The first block always copies a full 256 bytes into the data field.
-            Array.Copy(StepsSendArray,0,sendArray,(int)cmdid.data,256);     
+            Array.Copy(StepsSendArray,0,sendArray,cmdid.data,256);     
 
-            sendArray[(int)cmdid.cmd] = (byte)0x82;
+            sendArray[cmdid.cmd] = 0x82;
 
-            uint tempadd = (uint)0x0801F400;
+            uint addr = 0x0801F400;
 
-            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
-            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
-            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
-            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
+            sendArray[cmdid.add] = (byte)(addr >> 24);
+            sendArray[cmdid.add + 1] = (byte)(addr >> 16);
+            sendArray[cmdid.add + 2] = (byte)(addr >> 8);
+            sendArray[cmdid.add + 3] = (byte)addr;
             // Write blocks carry 1,0 in the length field, where read blocks carry 0,0.
-            sendArray[(int)cmdid.len] = 1;
-            sendArray[(int)cmdid.len + 1] = 0;
+            sendArray[cmdid.len] = 1;
+            sendArray[cmdid.len + 1] = 0;
         }
 
 
@@ -80,24 +79,24 @@ namespace SamePort
             // The final block carries only what is left of the SysInfo size.
             if (this.currentSendStep == this.totalSendStep - 1)
             {
-                Array.Copy(this.StepsSendArray,256*stepp, sendArray, (int)cmdid.data, Marshal.SizeOf(typeof(SysInfo)) - 256 * stepp);
+                Array.Copy(this.StepsSendArray,256*stepp, sendArray, cmdid.data, Marshal.SizeOf(typeof(SysInfo)) - 256 * stepp);
             }
             else
             {
-                Array.Copy(this.StepsSendArray, 256 * stepp, sendArray, (int)cmdid.data, 256);
+                Array.Copy(this.StepsSendArray, 256 * stepp, sendArray, cmdid.data, 256);
             }
            
 
-            sendArray[(int)cmdid.cmd] = (byte)0x82;
-            uint tempadd = (uint)0x0801F400;
+            sendArray[cmdid.cmd] = 0x82;
+            uint addr = 0x0801F400;
             // Step 1 writes to 0x0801F400 + 256 = 0x0801F500.
-            tempadd += (uint)(stepp * 256);
-            sendArray[(int)cmdid.add] = (byte)(tempadd >> 24);
-            sendArray[(int)cmdid.add + 1] = (byte)(tempadd >> 16);
-            sendArray[(int)cmdid.add + 2] = (byte)(tempadd >> 8);
-            sendArray[(int)cmdid.add + 3] = (byte)(tempadd);
-            sendArray[(int)cmdid.len] = 1;
-            sendArray[(int)cmdid.len + 1] = 0;
+            addr += (uint)(stepp * 256);
+            sendArray[cmdid.add] = (byte)(addr >> 24);
+            sendArray[cmdid.add + 1] = (byte)(addr >> 16);
+            sendArray[cmdid.add + 2] = (byte)(addr >> 8);
+            sendArray[cmdid.add + 3] = (byte)addr;
+            sendArray[cmdid.len] = 1;
+            sendArray[cmdid.len + 1] = 0;
         }
 
         public override void Dispose_AfterSend(byte[] arr)
