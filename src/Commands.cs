@@ -325,11 +325,11 @@ namespace SamePort
         public void sendMethodInternalContl(int stepp)
         {
             disposeSendArray_continue(stepp);
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
 
             sendValidFlag = true;
-            testp.SendData(temp1, broadcastIpEndPointp);
+            testp.SendData(frame, broadcastIpEndPointp);
         }
 
 
@@ -389,11 +389,11 @@ namespace SamePort
         {
             disposeSendArray_continue(stepp);
             disposeSendArrayXor();
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
 
             sendValidFlag = true;
-            testp.SendData(temp1, broadcastIpEndPointp);
+            testp.SendData(frame, broadcastIpEndPointp);
         }
 
         public event SerialPortEventHandler comReceiveDataContinuousEvent = null;
@@ -467,10 +467,10 @@ namespace SamePort
             // The checksum is added after the subclass fills the frame, so the subclass sets only
             // the command, address, length and data.
             disposeSendArrayXor();
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
             sendValidFlag = true;
-            testp.SendData(temp1, broadcastIpEndPointp);
+            testp.SendData(frame, broadcastIpEndPointp);
 
             //显示当前序列，和总的序列，让外部界面显示
             if (ShowStepEvent != null)
@@ -607,7 +607,7 @@ namespace SamePort
             sendArray[cmdid.add] = (byte)(addr >> 24);
             sendArray[cmdid.add + 1] = (byte)(addr >> 16);
             sendArray[cmdid.add + 2] = (byte)(addr >> 8);
-            sendArray[cmdid.add + 3] = (byte)(addr);
+            sendArray[cmdid.add + 3] = (byte)addr;
             sendArray[cmdid.len] = 0;
             sendArray[cmdid.len + 1] = 0;
         }
@@ -620,7 +620,7 @@ namespace SamePort
             sendArray[cmdid.add] = (byte)(addr >> 24);
             sendArray[cmdid.add + 1] = (byte)(addr >> 16);
             sendArray[cmdid.add + 2] = (byte)(addr >> 8);
-            sendArray[cmdid.add + 3] = (byte)(addr);
+            sendArray[cmdid.add + 3] = (byte)addr;
             sendArray[cmdid.len] = 0;
             sendArray[cmdid.len + 1] = 0;
         }

@@ -251,40 +251,38 @@ namespace SamePort
             {
                 //接受数据
                 byte[] data = new byte[1024];
-                EndPoint tempp = new IPEndPoint(IPAddress.Any, 0);
-                int len1;
+                EndPoint remoteEndPoint = new IPEndPoint(IPAddress.Any, 0);
+                int len;
                 try
                 {
-                    len1 = _socket.ReceiveFrom(data, ref tempp);
+                    len = _socket.ReceiveFrom(data, ref remoteEndPoint);
                 }
                 catch (SocketException)  //如发往无监听端口后的连接重置：丢弃，继续接收
                 {
                     continue;
                 }
-                IPEndPoint remotep = tempp as IPEndPoint;
-                // Decodes the whole 1024-byte buffer, so bytes past len1 are still part of this
+                IPEndPoint remotep = remoteEndPoint as IPEndPoint;
+                // Decodes the whole 1024-byte buffer, so bytes past len are still part of this
                 // string, left over from no earlier packet since the buffer is new each time.
                 string recvStr = Encoding.ASCII.GetString(data);
                 //将接收的数据复制到另一个字节数组
-                byte[] msg = new byte[len1];
-                Array.Copy(data, msg, len1);
+                byte[] msg = new byte[len];
+                Array.Copy(data, msg, len);
                 // Byte values as decimal text, e.g. {0x23, 0x01} gives "35 1".
                 string whatReceive = string.Join(" ", msg);
                 //完成设备连接
-                if (len1 > 30 && Form2.refreshCount == 0) //Form2.refreshCount == 0进入设备查找时
+                if (len > 30 && Form2.refreshCount == 0) //Form2.refreshCount == 0进入设备查找时
                 {
                     // Device name is the 8 characters starting at the first 'R', the serial the 5
                     // after that; the check below keeps both substrings within the received bytes.
                     int indexnum = recvStr.IndexOf('R');
-                    if (indexnum >= 0 && indexnum + 13 <= len1)
+                    if (indexnum >= 0 && indexnum + 13 <= len)
                     {
-                        string deviceName = recvStr.Substring(indexnum, 8);
-                        string deviceSerial = recvStr.Substring(indexnum + 8, 5);
-                        SocketTest.deviceName = deviceName;
-                        SocketTest.deviceSerial = deviceSerial;
+                        SocketTest.deviceName = recvStr.Substring(indexnum, 8);
+                        SocketTest.deviceSerial = recvStr.Substring(indexnum + 8, 5);
                     }
                 }
-                else if (len1 > 30 && Form2.refreshCount > 2) // 非设备查找和设备联机状态时
+                else if (len > 30 && Form2.refreshCount > 2) // 非设备查找和设备联机状态时
                 {
                     // Shown only when Form2.refreshCount is above 2; counts 1 and 2 show nothing here.
                     ShowMessage(Form1.frm1.txtRecvMssg, string.Format("收到消息：客户机IP--{0}，，端口--{1}", remotep.Address.ToString(), remotep.Port.ToString()));
@@ -306,7 +304,7 @@ namespace SamePort
                 //驱动外部函数
                 if (receiveDisposeDataEvent != null)
                 {
-                    // Gets only the received bytes, trimmed to len1.
+                    // Gets only the received bytes, trimmed to len.
                     receiveDisposeDataEvent.Invoke(msg);
                 }
             }
@@ -328,21 +326,21 @@ namespace SamePort
                 txtbox.Text += message + "\r\n";
             }
         }
-        private void ShowMessageRefresh(ListBox txtbox, string[] message,int num) 
+        private void ShowMessageRefresh(ListBox listBox, string[] message,int num) 
         {
-            if (txtbox.InvokeRequired)  //如果这是真的，那么主要的工作就是调用控制。换句话说，这种方法会在子线程运行，而不是在主窗体线程。   
+            if (listBox.InvokeRequired)  //如果这是真的，那么主要的工作就是调用控制。换句话说，这种方法会在子线程运行，而不是在主窗体线程。   
             {
                 ShowMessageRefreshDelegate ShowMessageRefresh = new ShowMessageRefreshDelegate(this.ShowMessageRefresh);  //调用代表所需的参数    
-                txtbox.Invoke(ShowMessageRefresh, txtbox, message,num);
+                listBox.Invoke(ShowMessageRefresh, listBox, message,num);
             }
             else  //这个时候，我们是在主窗体中，可以进行工作。    
             {
                 // Clears the list and refills it with the first num entries of message; num must
                 // not exceed message.Length.
-                txtbox.Items.Clear();
+                listBox.Items.Clear();
                 for (int a = 0; a < num; a++)
                 {
-                    txtbox.Items.Add(message[a]);
+                    listBox.Items.Add(message[a]);
                 }
             }
         }
@@ -395,9 +393,9 @@ namespace SamePort
         {
             //允许发送一次
             disposeSendArray();
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
-            string tempstr = string.Join(" ", temp1);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
+            string tempstr = string.Join(" ", frame);
             // Replaces the shared receive handler, so replies now go to this command.
             testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             // Removed first, so repeated sends still show each status once.
@@ -411,9 +409,9 @@ namespace SamePort
         {
             //允许发送一次
             disposeSendArray();
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
-            string tempstr = string.Join(" ", temp1);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
+            string tempstr = string.Join(" ", frame);
 
             testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             StatusRetEvent -= fmp.OnStatusRet;
@@ -424,9 +422,9 @@ namespace SamePort
         {
             //允许发送一次
             disposeSendArray();
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
-            string tempstr = string.Join(" ", temp1);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
+            string tempstr = string.Join(" ", frame);
 
             testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             testp.SendData(Encoding.UTF8.GetBytes(tempstr), broadcastIpEndPointp);
@@ -448,12 +446,12 @@ namespace SamePort
             }
             else
             {
-                byte test1 = 0;
-                for (int i = 1; i < len_cmd + 8; i++)
+                byte xor = 0;
+                for (int i = cmdid.cmd; i < cmdid.data + len_cmd; i++)
                 {
-                    test1 ^= sendArray[i];
+                    xor ^= sendArray[i];
                 }
-                sendArray[len_cmd + 8] = test1;
+                sendArray[cmdid.data + len_cmd] = xor;
                 sendLen = len_cmd + 9;
             }
         }
@@ -470,8 +468,8 @@ namespace SamePort
             // taken over what it wrote.
             disposeSendArray();
             disposeSendArrayXor();
-            byte[] temp1 = new byte[sendLen];
-            Array.Copy(sendArray, temp1, sendLen);
+            byte[] frame = new byte[sendLen];
+            Array.Copy(sendArray, frame, sendLen);
 
             testp.Register(examineArrayOrDispose);  //根据状态允许接收非空数据包
             // Register comes before the flag and the send, so a reply cannot arrive before its
@@ -485,7 +483,7 @@ namespace SamePort
             }
             else
             {
-                testp.SendData(temp1, broadcastIpEndPointp);
+                testp.SendData(frame, broadcastIpEndPointp);
             }
         }
 
@@ -504,31 +502,30 @@ namespace SamePort
                 {
                     if (arr[0] == 0x23)
                     {
-                        int len_cmd = arr[6] * 256 + arr[7];
+                        int len_cmd = arr[cmdid.len] * 256 + arr[cmdid.len + 1];
                         if (len_cmd + 9 == arr.Length)
                         {
-                            byte test1 = 0;
-                            for (int i = 1; i < arr.Length - 1; i++)
+                            byte xor = 0;
+                            for (int i = cmdid.cmd; i < arr.Length - 1; i++)
                             {
-                                test1 ^= arr[i];
+                                xor ^= arr[i];
                             }
-                            if (test1 == arr[len_cmd + 8])
+                            if (xor == arr[cmdid.data + len_cmd])
                             {
                                 tempStatus = "有正确的返回数据";
-                                byte[] arr1 = new byte[len_cmd];
+                                byte[] payload = new byte[len_cmd];
                                 // Copies arr.Length - 9 bytes, which equals len_cmd because of the
                                 // length check above.
-                                Array.Copy(arr, 8, arr1, 0, arr.Length - 9);
+                                Array.Copy(arr, cmdid.data, payload, 0, arr.Length - 9);
                                 // disposeCorrectData may send the next request, and it runs before
                                 // the flags and events below.
-                                disposeCorrectData(arr1);
+                                disposeCorrectData(payload);
                                 recDataValidFlag = true;
-                                string tempstr2 = string.Join(" ", arr1);
-                                recData = tempstr2;
+                                recData = string.Join(" ", payload);
 
                                 //这个地方发送串口接收的内容出去，就是说把调用改成新的事件的方法
                                 SerialPortEventArgs composeportp = new SerialPortEventArgs();
-                                composeportp.receivedBytes = arr1;
+                                composeportp.receivedBytes = payload;
                                 if (comReceiveDataEvent != null)
                                 {
                                     comReceiveDataEvent(this, composeportp);

@@ -133,12 +133,9 @@ namespace SamePort
                 //显示出来
                 {
 
-                    const int x = 1;
-
-
                     // Device info fills the first row with an empty name column, so a reply is
                     // paired with its IP row only by arrival order.
-                    int rowNeed = retSpaceRow(x);
+                    int rowNeed = retSpaceRow(1);
 
                     // 30 means every row is taken, and the reply is dropped.
                     if (rowNeed < 30)
@@ -156,7 +153,7 @@ namespace SamePort
                             // are kept.
                             for(int i=0; i<myStruct.DeviceName.Length; i++)
                             {
-                                if(myStruct.DeviceName[i]==(byte)0)
+                                if(myStruct.DeviceName[i]==0)
                                 {
                                     break;
                                 }
@@ -276,8 +273,7 @@ namespace SamePort
             else
             {
                 // Bytes are shown as decimal numbers separated by spaces, e.g. "1 2 255".
-                string strByte = string.Join(" ", e.receivedBytes);
-                label2.Text = strByte;
+                label2.Text = string.Join(" ", e.receivedBytes);
 
 
                 if (e.receivedBytes.Length == Marshal.SizeOf(typeof(deviceInfo)))
@@ -431,14 +427,13 @@ namespace SamePort
         private void dataGridView1_CellContentClick_1(object sender, DataGridViewCellEventArgs e)
         {
             String ps = "";
-            int columnIndex = e.ColumnIndex;
             if (e.RowIndex < 0)
             {
                 return;
             }
             // An empty (null or "") row-0 model cell means the grid is in the first-discovery mode,
             // so only the IP is passed on.
-            if (columnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && Convert.ToString(this.dataGridView1.Rows[0].Cells[2].Value) == "")
+            if (e.ColumnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && Convert.ToString(this.dataGridView1.Rows[0].Cells[2].Value) == "")
             {
                 ps = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
@@ -473,7 +468,7 @@ namespace SamePort
                 }
 
             }
-            else if(columnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && Convert.ToString(this.dataGridView1.Rows[0].Cells[2].Value) != "")
+            else if(e.ColumnIndex == 4 && this.dataGridView1.Rows[e.RowIndex].Cells[0].Value != null && Convert.ToString(this.dataGridView1.Rows[0].Cells[2].Value) != "")
             {
                 
 

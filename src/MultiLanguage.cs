@@ -76,12 +76,12 @@ namespace SamePort
 
             // Child controls recurse through this same overload, so nested menus and grids are
             // still reached.
-            foreach (Control control0 in control.Controls)
+            foreach (Control child in control.Controls)
             {
-                resources.ApplyResources(control0, control0.Name);
+                resources.ApplyResources(child, child.Name);
                 
                 //递归
-                Loading(control0, resources);
+                Loading(child, resources);
             }
         }
 
@@ -91,10 +91,9 @@ namespace SamePort
             {
                 resources.ApplyResources(control, control.Name);
 
-                DataGridView dataGrid = control;
-                if (dataGrid.Columns.Count > 0)
+                if (control.Columns.Count > 0)
                 {
-                    foreach (DataGridViewColumn column in dataGrid.Columns)
+                    foreach (DataGridViewColumn column in control.Columns)
                     {
                         resources.ApplyResources(column, column.Name);
                     }
@@ -109,10 +108,9 @@ namespace SamePort
             if (item != null)
             {
                 resources.ApplyResources(item, item.Name);
-                ToolStripMenuItem menu = item;
-                if (menu.DropDownItems.Count > 0)
+                if (item.DropDownItems.Count > 0)
                 {
-                    foreach (ToolStripItem itm in menu.DropDownItems)
+                    foreach (ToolStripItem itm in item.DropDownItems)
                     {
                         Loading(itm as ToolStripMenuItem, resources);
                     }
