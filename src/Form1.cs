@@ -103,7 +103,7 @@ namespace SamePort
     }
 
     /// <summary>
-    /// Wraps one UDP socket bound to the local IP and port typed into Form2, runs a background
+    /// Wraps one UDP socket bound to the local IP and port typed into Form1, runs a background
     /// receive loop, and hands each datagram to whichever command object registered last.
     /// </summary>
     public class SocketTest

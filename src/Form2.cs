@@ -71,9 +71,9 @@ namespace SamePort
                 dataGridView1.Rows[i].Cells[4].Value = Fms.s("ds_Enter");
             }
 
-            // Form5.sendValue is static, so this handler stays attached for the life of the
+            // Form5.directConnectEvent is static, so this handler stays attached for the life of the
             // process.
-            Form5.sendValue += ActiveDirectConnect;
+            Form5.directConnectEvent += ActiveDirectConnect;
 
         }
 

@@ -14,7 +14,7 @@ namespace SamePort
         public Form2 f2;
 
         //直连：Form2收到后刷新并传入记住的设备
-        public static event Action<bool> sendValue;
+        public static event Action<bool> directConnectEvent;
 
         IPEndPoint deviceEndPoint;
 
@@ -157,9 +157,9 @@ namespace SamePort
 
         private void btnDirect_Click(object sender, EventArgs e)
         {
-            if (sendValue != null)
+            if (directConnectEvent != null)
             {
-                sendValue(true);
+                directConnectEvent(true);
             }
         }
 

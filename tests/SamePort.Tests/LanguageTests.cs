@@ -81,10 +81,10 @@ namespace SamePort.Tests
             finally
             {
                 // The extra Form2 leaves the static direct-connect event and is never shown, so its closing never exits.
-                FieldInfo sendValue = typeof(Form5).GetField("sendValue", BindingFlags.NonPublic | BindingFlags.Static);
+                FieldInfo directConnectEvent = typeof(Form5).GetField("directConnectEvent", BindingFlags.NonPublic | BindingFlags.Static);
                 app.Do(() =>
                 {
-                    sendValue.SetValue(null, Delegate.Remove((Delegate)sendValue.GetValue(null), Delegate.CreateDelegate(typeof(Action<bool>), next, "ActiveDirectConnect")));
+                    directConnectEvent.SetValue(null, Delegate.Remove((Delegate)directConnectEvent.GetValue(null), Delegate.CreateDelegate(typeof(Action<bool>), next, "ActiveDirectConnect")));
                     next.Dispose();
                 });
                 Choose(0);
