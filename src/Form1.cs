@@ -121,7 +121,7 @@ namespace SamePort
         public SocketTest()
         {
             // ReuseAddress is set before Bind so the same local port can be bound again, which
-            // Test relies on when it rebinds.
+            // Reconnect relies on when it rebinds.
             _socket.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _socket.EnableBroadcast = true;  //设备查找发送到广播地址
             _local = new IPEndPoint(IPAddress.Parse(Form1.frm1.txtLocalIP.Text), int.Parse(Form1.frm1.tbxlocalPort.Text));  //主机ip

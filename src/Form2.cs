@@ -383,14 +383,22 @@ namespace SamePort
                     if (this.selectGridIPEvent!= null)
                     {
                         this.Hide();
-                        // A blank first-discovery row keeps the remembered device's IP for direct connect.
-                        if (dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() != "")
-                            _ipStr = dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
+                        rememberIP(dataGridView1.Rows[e.RowIndex].Cells[0].Value);
                         selectGridIPEvent(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value, this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
                     }
                 }
             }
 
+        }
+
+        /// <summary>
+        /// The opened row's IP becomes _ipStr for direct connect; a blank first-discovery row
+        /// keeps the remembered device's IP.
+        /// </summary>
+        void rememberIP(object ip)
+        {
+            if (ip.ToString() != "")
+                _ipStr = ip.ToString();
         }
 
         public Socket sockClient { get; private set; }
@@ -437,9 +445,7 @@ namespace SamePort
             {
                 ps = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
 
-                // A blank first-discovery row keeps the remembered device's IP for direct connect.
-                if (ps != "")
-                    _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
+                rememberIP(ps);
 
 
                 // In first-discovery mode, column 0 holds "", so clicking that row shows the no-id
@@ -472,9 +478,7 @@ namespace SamePort
             {
                 
 
-                // A blank first-discovery row keeps the remembered device's IP for direct connect.
-                if (this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString() != "")
-                    _ipStr = this.dataGridView1.Rows[e.RowIndex].Cells[0].Value.ToString();
+                rememberIP(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value);
 
                 // With device info shown, the row's IP, name, model and version are passed.
                 selectGridIPEvent(this.dataGridView1.Rows[e.RowIndex].Cells[0].Value, this.dataGridView1.Rows[e.RowIndex].Cells[1].Value,   this.dataGridView1.Rows[e.RowIndex].Cells[2].Value, this.dataGridView1.Rows[e.RowIndex].Cells[3].Value);
